@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public static class CameraScene
+{
+	public static void Build() { }
+}
