@@ -39,8 +39,7 @@ public class Buoyancy : MonoBehaviour
 			// Drag grows with speed squared and always points against the velocity.
 			Vector3 dragForce =dragForceAmt * -floater.velocity.normalized;
 			
-			// Only the mass is divided by size x; sizes y and z multiply the result, as written.
-			float density = 1000 * floater.mass / floater.collider.bounds.size.x * floater.collider.bounds.size.y * floater.collider.bounds.size.z; 
+			float density = 1000 * floater.mass / (floater.collider.bounds.size.x * floater.collider.bounds.size.y * floater.collider.bounds.size.z); 
 			
 			//Adjusting the y position of a floater when sinking into water based on collision point and its height.
 			float submergedHeight = 1 + (collisionPoint.y - floater.position.y);

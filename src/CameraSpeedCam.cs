@@ -63,7 +63,7 @@ public class CameraSpeedCam : MonoBehaviour, ICamera
 		}
 		
 		//Changer the field of view with respect to the velocity of the vehicle
-		thisCamera.fieldOfView = fov + velocity.sqrMagnitude / fovAdjustmentAmount;
+		thisCamera.fieldOfView = fov + targetRigidbody.velocity.sqrMagnitude / fovAdjustmentAmount;
 		 temp += rotation;
 		velocity = Vector3.Lerp(velocity, temp, Time.fixedDeltaTime * rotationDampening);
 		

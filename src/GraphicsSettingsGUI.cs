@@ -61,6 +61,11 @@ public class GraphicsSettingsGUI : MonoBehaviour
         fps = SaveManager.LoadFPS();
     }
 
+    void OnDisable()
+    {
+        Save();
+    }
+
     /// <summary>
     /// With isFromSave set, the stored index is applied and labelled without being stepped, which
     /// is how loaded values get pushed to the engine. Indices step up or down and wrap, so DOWN

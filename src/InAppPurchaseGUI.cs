@@ -190,7 +190,7 @@ public class InAppPurchaseGUI : MonoBehaviour
 				{
 					GameObject currencyButton = NGUITools.AddChild(currencyGrid.gameObject, currencyPrefab);
 				
-					currencyButton.name += i;
+					currencyButton.name += i++;
 					currencyButton.GetComponent<IAPButton>().UnibillItem = h;
 					currencyButton.transform.localScale = new Vector3(.7f, .7f, 1);
 					currencyItems.Add(currencyButton.GetComponent<IAPButton>(), h);
@@ -200,7 +200,7 @@ public class InAppPurchaseGUI : MonoBehaviour
 				{
 					GameObject multiplierButton = NGUITools.AddChild(multiplierGrid.gameObject, multiplierPrefab);
 				
-					multiplierButton.name += j;
+					multiplierButton.name += j++;
 					multiplierButton.GetComponent<IAPButton>().UnibillItem = h;
 					multiplierButton.transform.localScale = new Vector3(.7f, .7f, 1);
 					multiplierItems.Add(multiplierButton.GetComponent<IAPButton>(), h);

@@ -38,9 +38,7 @@ public class MeshColliderScheduler : MonoBehaviour {
 			// Adds five colliders per frame between progress updates to keep the loading screen
 			// responsive.
 			if(index % 5 == 0) {
-				// Dividing by Count-1 can pass 1, e.g. 10 objects give 10/9; with one object the
-				// divisor is zero.
-				LevelManager.Instance.loadingWorld.GetComponent<LoadingWorld>().Increment ((float)index / ((float)colliderObjects.Count-1));
+				LevelManager.Instance.loadingWorld.GetComponent<LoadingWorld>().Increment ((float)index / (float)colliderObjects.Count);
 				yield return 0;
 			}
 		}

@@ -286,15 +286,14 @@ public class Minimap : MonoBehaviour {
 		else if (LevelManager.Instance.currentLevel.Equals("Level4")) {
 			mapSprite.mainTexture = level4;
 		}
+		if (Objectives.ObjectiveManager.objectiveStates == null) {
+			Objectives.ObjectiveManager.objectiveStates = new ObjectiveState();
+		}
 		Objectives.ObjectiveManager.objectiveStates.LoadObjectiveStates(LevelManager.Instance.currentLevel);
 
 		secretsLabel.text = Objectives.ObjectiveManager.objectiveStates.secretsCompleted + "/" + LevelManager.Instance.GetSecretsCount(LevelManager.Instance.currentLevel);
 		remainingTimedLabel.text = Objectives.ObjectiveManager.objectiveStates.timedRacesCompleted + "/" + LevelManager.Instance.GetTimedRacesCount(LevelManager.Instance.currentLevel);
 		remainingChallengeLabel.text = Objectives.ObjectiveManager.objectiveStates.challengesCompleted + "/" + LevelManager.Instance.GetChallengesCount(LevelManager.Instance.currentLevel);
-
-		if (Objectives.ObjectiveManager.objectiveStates == null) {
-			Objectives.ObjectiveManager.objectiveStates = new ObjectiveState();
-		}
 
 		for (int i = 0; i < timedGateMarkers.Count; i++) {
 			// Markers beyond the number of gates are parked at y = -5000, out of view.

@@ -216,9 +216,7 @@ public class Mudmarks : MonoBehaviour
 		{
 			return -1;
 		}
-		// Index 0 skips the spacing check because of the > 0 test, so a rut continuing from slot 0
-		// always adds a new section.
-		if (lastIndex > 0)
+		if (lastIndex >= 0)
 		{
 			float sqrMagnitude = (pos - skidmarks[lastIndex].Pos).sqrMagnitude;
 			if (sqrMagnitude < MIN_SQR_DISTANCE)

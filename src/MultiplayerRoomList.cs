@@ -65,7 +65,7 @@ public class MultiplayerRoomList : MonoBehaviour
 
 	public void SelectedRoomNotConnected()
 	{
-		MultiplayerMain.Instance.joinRoom.ShowSelectedRoomFullDialog();
+		MultiplayerMain.Instance.joinRoom.ShowSelectedRoomOfflineDialog();
 	}
 
 	public void AddRoomEntry(MultiplayerRoomEntry entry)

@@ -46,17 +46,13 @@ public class MultiplayerThisPlayerId : MonoBehaviour {
 	{
 		TextAsset textFile = Resources.Load ("dict") as TextAsset;
 		string[] words = textFile.text.Split(',');
-		// Random.Range with int bounds excludes the upper bound, so the last word in the file is
-		// never picked.
-		string adjective = words[Random.Range(0, words.Length - 1)].Trim();
+		string adjective = words[Random.Range(0, words.Length)].Trim();
 		adjective = (char.ToUpper(adjective[0]) + adjective.Substring(1));
-		string noun = words[Random.Range(0, words.Length - 1)].Trim();
+		string noun = words[Random.Range(0, words.Length)].Trim();
 		noun = (char.ToUpper(noun[0]) + noun.Substring(1));
-		// Each digit is 0–8, since 9 is exclusive; e.g. "QuickFox" + "3","0","7" gives
-		// "QuickFox307".
-		string randomNum1 = Random.Range(0, 9).ToString();
-		string randomNum2 = Random.Range(0, 9).ToString();
-		string randomNum3 = Random.Range(0, 9).ToString();
+		string randomNum1 = Random.Range(0, 10).ToString();
+		string randomNum2 = Random.Range(0, 10).ToString();
+		string randomNum3 = Random.Range(0, 10).ToString();
 
 		return string.Format("{0}{1}{2}{3}{4}", adjective, noun, randomNum1, randomNum2, randomNum3);
 	}

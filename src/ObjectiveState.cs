@@ -61,8 +61,8 @@ public class ObjectiveState
     }
 
     /// <summary>
-    /// Replaces the entry with a fresh state object and saves the whole level string at once, but
-    /// does not update the completed or remaining counters.
+    /// Replaces the entry with a fresh state object, saves the whole level string at once and
+    /// recomputes the completed and remaining counters from it.
     /// </summary>
     public void SetObjectiveState(ObjectiveType type, int id, ObjectiveStates state)
     {
@@ -80,6 +80,7 @@ public class ObjectiveState
         }
 
         SaveManager.SaveObjectiveStates(LevelManager.Instance.currentLevel, GetSaveString());
+        LoadObjectiveStates(LevelManager.Instance.currentLevel);
     }
 
     //load objective state from savedata
@@ -139,13 +140,13 @@ public class ObjectiveState
         string[] str_items = savestring.Split(new char[] { '|' });
 
         //split out timed stuff
-        string[] timed_items = str_items[0].Split(new char[] { ',' });
+        string[] timed_items = str_items[0].Split(new char[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries);
 
         //split out challenge stuff
-        string[] chal_items = str_items[1].Split(new char[] { ',' });
+        string[] chal_items = str_items[1].Split(new char[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries);
 
         //splitout secret stuff
-        string[] secret_items = str_items[2].Split(new char[] { ',' });
+        string[] secret_items = str_items[2].Split(new char[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries);
 
         //create timed states
         for (int i = 0; i < timed_items.Length; i++)
@@ -154,15 +155,12 @@ public class ObjectiveState
 
             try
             {
-                // This parse only logs a bad value; the identical parse just below runs outside
-                // the try and still throws on it.
                 state.objectiveState = (ObjectiveStates)int.Parse(timed_items[i]);
             }
             catch
             {
                 Debug.Log("Couldn't get objective state: " + timed_items[i] + "    " + str_items[0]);
             }
-            state.objectiveState = (ObjectiveStates)int.Parse(timed_items[i]);
 
             switch (state.objectiveState)
             {
@@ -219,20 +217,21 @@ public class ObjectiveState
     public string GetSaveString()
     {
         // Format is timed|challenges|secrets with comma separated enum ints, e.g. "1,2,0|0|" for
-        // three timed races, one challenge and no secrets.
+        // three timed races, one challenge and no secrets; the loader reads an empty section as
+        // no objectives.
         StringBuilder builder = new StringBuilder();
 
         for (int i = 0; i < timedRaces.Count; i++)
         {
 
             builder.Append((int)timedRaces[i].objectiveState);
-            // A comma goes only between items, so an empty list leaves its section blank.
+            // A comma goes only between items, so an empty list leaves its section empty.
             if (i + 1 < timedRaces.Count)
                 builder.Append(",");
         }
 
         // Separators are always written, even for empty lists, so the loader's split always yields
-        // three sections.
+        // three sections, empty ones included.
         builder.Append("|");
         for (int i = 0; i < challenges.Count; i++)
         {

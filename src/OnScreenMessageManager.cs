@@ -240,9 +240,11 @@ public class OnScreenMessageManager : MonoBehaviour
         moneyCollectedMessage.text = string.Format("{0:N00}", Mathf.CeilToInt(moneyEarned * MoneyManager.MoneyMultiplier));
     }
 
+    IEnumerator raceCR, countdownCR;
+
     public void RaceStart(bool withCountdown)
     {
-        StartCoroutine(RaceStartCR(withCountdown));
+        raceCR = RaceStartCR(withCountdown); StartCoroutine(raceCR);
     }
 
     IEnumerator RaceStartCR(bool withCountdown)
@@ -272,7 +274,7 @@ public class OnScreenMessageManager : MonoBehaviour
             NGUITools.SetActive(countdown.gameObject, true);
             // Timed races get a visible 3 second countdown; challenges only get a one second
             // pause.
-            yield return StartCoroutine(ShowStartRaceCountdownCR(true, 3, true));
+            countdownCR = ShowStartRaceCountdownCR(true, 3, true); yield return StartCoroutine(countdownCR);
         }
         else
         {
@@ -343,9 +345,7 @@ public class OnScreenMessageManager : MonoBehaviour
         ObjectiveManager.EndGateObjective(false);
 
         NGUITools.SetActive(countdown.gameObject, false);
-        // StopCoroutine by name only stops coroutines started with that string, not ones started
-        // from an IEnumerator as here.
-        StopCoroutine("ShowStartRaceCountdownCR");
+        if (raceCR != null) StopCoroutine(raceCR); if (countdownCR != null) StopCoroutine(countdownCR);
         // Starting the race one frame later lets EndGateObjective finish before a new objective
         // begins.
         StartCoroutine(StartRaceIE());

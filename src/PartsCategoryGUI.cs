@@ -93,6 +93,7 @@ public class PartsCategoryGUI : MonoBehaviour
 		}
 		
 		// default to onlay the first element which should be the body
+		categoryIndex = 0;
 		CategoryChanged(0);
 	}
 	
@@ -210,8 +211,9 @@ public class PartsCategoryGUI : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Both the step and the wrap run inside the loop, so unused categories are skipped. If no
-	/// element is in use, the loop never exits.
+	/// Both the step and the wrap run inside the loop, so unused categories are skipped; direction 0
+	/// keeps the current category, or steps forward when it is unused. If no element is in use, the
+	/// loop never exits.
 	/// </summary>
 	public void CategoryChanged( int direction )
 	{				
@@ -219,21 +221,22 @@ public class PartsCategoryGUI : MonoBehaviour
 		NGUITools.SetActive(elements[categoryIndex].gameObject,false);
 		
 		// go to next category
+		int step = (direction == 0 && !elements[categoryIndex].inUse) ? 1 : direction;
 		do 
 		{
 			// A step past either end jumps straight to the far end rather than by the remainder;
 			// this is the same thing for steps of ±1.
-			if( categoryIndex + direction > elements.Count - 1 )
+			if( categoryIndex + step > elements.Count - 1 )
 			{
 				categoryIndex = 0;
 			}
-			else if( categoryIndex + direction < 0 )
+			else if( categoryIndex + step < 0 )
 			{
 				categoryIndex = elements.Count-1;
 			}
 			else
 			{
-				categoryIndex += direction;
+				categoryIndex += step;
 			}
 		}while(!elements[categoryIndex].inUse);
 		

@@ -8,16 +8,12 @@ using UnityEngine;
 public static class PlayerExtensions
 {
 
-    /// <summary>
-    /// This reads the "ta" key, but SetTruckAtrributes writes "tab" and "tas". A player who has
-    /// only been set through that method gets the defaults here.
-    /// </summary>
     public static MultiplayerTruckAttributes GetTruckAttributes(this PhotonPlayer player)
     {
-        object multiplayerTruckAttributes;
-        if (player.customProperties.TryGetValue("ta", out multiplayerTruckAttributes))
+        object multiplayerTruckAttributesBytes, multiplayerTruckAttributesShorts;
+        if (player.customProperties.TryGetValue("tab", out multiplayerTruckAttributesBytes) && player.customProperties.TryGetValue("tas", out multiplayerTruckAttributesShorts))
         {
-            return (MultiplayerTruckAttributes)multiplayerTruckAttributes;
+            return new MultiplayerTruckAttributes((byte[])multiplayerTruckAttributesBytes, (short[])multiplayerTruckAttributesShorts);
         }
         else
         {

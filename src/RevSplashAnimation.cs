@@ -64,10 +64,9 @@ public class RevSplashAnimation : MonoBehaviour
 		offroad.rotation = Quaternion.Euler (0, 0, startRotation + (sample*rotationAmplitude)); 
 		offroad.localScale = new Vector3(startScale + (sample*scaleAmplitude), startScale + (sample*scaleAmplitude), 1);
 		
-		// This stays true on every frame after the sound ends, so the tweens are reset and a new
-		// fade coroutine starts each frame.
 		if(!audio.isPlaying && audioWasPlayed)
 		{	
+			audioWasPlayed = false;
 			// go
 			offroad.GetComponent<TweenAlpha>().duration = 0.5f;
 			rev.GetComponent<TweenAlpha>().duration = 0.5f;

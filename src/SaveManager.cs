@@ -534,12 +534,12 @@ public static class SaveManager
 
 	/// <summary>
 	/// Returns defaultValue when the input does not parse or parses to NaN. Example: "abc" gives
-	/// defaultValue and "1.5" gives 1.5 under a culture that uses a dot.
+	/// defaultValue and "1.5" gives 1.5 under any culture.
 	/// </summary>
 	public static float CheckFloatForNaN(string input, float defaultValue = 0)
 	{
 		float returnFloat = defaultValue;
-		bool parsedSuccessfully = float.TryParse(input, out returnFloat);
+		bool parsedSuccessfully = float.TryParse(input, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out returnFloat);
 		
 		if (!parsedSuccessfully || float.IsNaN(returnFloat))
 		{
@@ -682,7 +682,7 @@ public static class SaveManager
 			{
 				stringToSave.Append(separator);
 				// Keeps the first run of digits within the first five characters of the child's
-				// name. Example: "Part12_Door" stores 12. A child with no digit there makes
+				// name. Example: "P12_Door" stores 12. A child with no digit there makes
 				// int.Parse throw.
 				stringToSave.Append(int.Parse(System.Text.RegularExpressions.Regex.Match(child.name.Substring(0, 5), @"\d+").Value.ToString()));
 				separator = ",";
@@ -709,10 +709,7 @@ public static class SaveManager
 				child.gameObject.SetActive(false);
 				
 				for (int i = 0; i < activeParts.Length; i++) {
-					// This is a substring test, so saved "1" also turns on a part whose prefix
-					// contains "12". An empty saved string, for example when no parts were active,
-					// matches every part.
-					if (child.name.Substring(0, 5).Contains(activeParts[i]))
+					if (int.Parse(System.Text.RegularExpressions.Regex.Match(child.name.Substring(0, 5), @"\d+").Value).ToString() == activeParts[i])
 					{
 						child.gameObject.SetActive(true);
 					}

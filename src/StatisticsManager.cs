@@ -29,6 +29,11 @@ public class StatisticsManager : MonoBehaviour {
 	private static float previousTruckDistance = 0f;
 	private static float previousTimePlayed = 0f;
 
+	void Awake() {
+		SaveManager.LoadOverallStatistics();
+		SaveManager.LoadTruckStatistics(SaveManager.GetCurrentTruck());
+	}
+
 	public static Statistics GetTruckStatistics() {
 		return truckStatistics;
 	}
@@ -182,9 +187,9 @@ public class Statistics {
 	}
 
 	public string GetString() {
-		// Uses the current culture, so on locales with a decimal comma the float fields add extra
-		// commas to this comma-separated string.
-		string s = string.Format ("{0},{1},{2},{3}",distanceTraveled,timePlayed,moneySpent,moneyEarned);
+		// Uses the invariant culture, so the float fields add no decimal commas to this
+		// comma-separated string on any locale.
+		string s = string.Format (System.Globalization.CultureInfo.InvariantCulture, "{0},{1},{2},{3}",distanceTraveled,timePlayed,moneySpent,moneyEarned);
 		return s;
 	}
 

@@ -94,7 +94,7 @@ public class TruckMainProxy : MonoBehaviour
         if (!AttributesInRange(attributesByteArray))
             return;
 
-        int truckId = attributesByteArray[0];
+        truckId = attributesByteArray[0];
 
         List<int> suspensionAttributes = new List<int>();
         List<int> tireAttributes = new List<int>();
@@ -141,6 +141,7 @@ public class TruckMainProxy : MonoBehaviour
         SetParts5(partsList);
 
         SetWheels();
+        TireWidth(); TireHeight(); WheelSize(); WheelSelect(); TireSelect();
         SetSuspensionOption();
         SetColors();
         SetParts();
@@ -242,11 +243,7 @@ public class TruckMainProxy : MonoBehaviour
         {
             part.gameObject.SetActive(false);
             for (int i=0; i<parts.Count; i++){
-                // Matches when the first five characters of the child's name contain the part id
-                // as text. Short ids can match several children, for example "7" matches any name
-                // with a 7 in those characters. A child name shorter than five characters throws
-                // here.
-                if(part.name.Substring(0,5).Contains(parts[i])){
+                if(int.Parse(System.Text.RegularExpressions.Regex.Match(part.name.Substring(0,5), @"\d+").Value).ToString() == parts[i]){
                     part.gameObject.SetActive(true);
                     break;
                 }
@@ -720,8 +717,6 @@ public class TruckMainProxy : MonoBehaviour
     {
         foreach (var wheel in wheels)
         {
-            // Wheels are only disabled here, so no tire width or height is applied by
-            // ApplyAttributes. TireWidth and TireHeight must be called separately.
             wheel.wheel.enabled = false;
         }
     }
@@ -743,9 +738,7 @@ public class TruckMainProxy : MonoBehaviour
     {
         foreach (var wheel in wheels)
         {
-            // The guard passes when either bone is set, yet both are then used. A wheel with only
-            // one bone assigned fails here.
-            if (wheel.tireBone != null || wheel.wheelBone != null)
+            if (wheel.tireBone != null && wheel.wheelBone != null)
             {
                 // The bone X scale is width / tireWdithMultiplier, so the default of 7 makes a 7
                 // inch width give scale 1.

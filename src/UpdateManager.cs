@@ -41,9 +41,7 @@ public class UpdateManager : MonoBehaviour {
 	public RealtimePatch rlPatch;
 
 	public int GetLevelCost(int levelIndex) {
-		// The test uses levelValues' length even for levelCosts, so both patch arrays must be at
-		// least as long.
-		if(Instance.rlPatch.levelValues.Length-1 >= levelIndex) {
+		if(Instance.rlPatch.levelCosts.Length-1 >= levelIndex) {
 			return Instance.rlPatch.levelCosts[levelIndex];
 		}
 		else {

@@ -98,9 +98,7 @@ public static class ObjectiveManager
 		objectiveStates=new ObjectiveState();
 		
 		
-		// This local count hides the static secretsCompleted field, which this method leaves
-		// unchanged.
-		int secretsCompleted=0;
+		secretsCompleted=0;
 		for(int i=0;i<Secrets.Count;i++)
 		{
 			if(objectiveStates.GetObjectiveState(ObjectiveType.Secret,Secrets[i].SingularID)==ObjectiveState.ObjectiveStates.Completed)
@@ -111,9 +109,8 @@ public static class ObjectiveManager
 				
 			}
 		}
-		// GoatMaster is placed at the jail only when exactly 50 saved secrets are already
-		// completed. A level with any other count never spawns it here, only through OnSecret.
-		if(secretsCompleted==50)
+		// GoatMaster is placed at the jail when every secret of the level is already completed.
+		if(Secrets.Count>0 && secretsCompleted==Secrets.Count)
 		{
 			GoatMaster.Instance.ResetRigidbodies();
 			GoatMaster.Instance.transform.position=SetupLevel.Instance.goatJail.position;
@@ -136,10 +133,7 @@ public static class ObjectiveManager
 		for(int i=0;i<Collectables.Count;i++)
 		{	
 			float collectablesActivated=35;
-			// The divisor is (int)(100/35) = 2, so only even positions in the shuffled list stay
-			// active. For example, 10 collectables leave positions 0, 2, 4, 6 and 8 active, and
-			// the other five go into the disabled pool.
-			if(i%(int)(100/collectablesActivated)!=0)
+			if(i >= Collectables.Count*collectablesActivated/100f)
 			{				
 			
 				Collectables[i].gameObject.SetActive(false);
@@ -230,7 +224,8 @@ public static class ObjectiveManager
 		AnalyticsManager.Instance.ReportSecretCollected(secret.singularID);
 	
 		// This is the same spawn as at level start, triggered by the last secret instead. It
-		// checks the remaining count kept by ObjectiveState, not the number of scene objects.
+		// checks the remaining count ObjectiveState has just recomputed, not the number of scene
+		// objects.
 		if(objectiveStates.secretsRemaining==0)
 		{
 			
@@ -303,10 +298,7 @@ public static class ObjectiveManager
 		nextGateArrow.GetComponent<TweenPosition>().from=gateHit.transform.position;
 		nextGateArrow.GetComponent<TweenPosition>().to=currentObjectiveGates[nextGateID].transform.position+ Vector3.up*5;
 	
-		if(currentObjectiveGates.Count-1>=nextGateID+1)
-			nextGateArrow.GetComponent<TweenPosition>().duration=(currentObjectiveGates[nextGateID].transform.position-currentObjectiveGates[nextGateID+1].transform.position).magnitude/60;
-		else
-			nextGateArrow.GetComponent<TweenPosition>().duration=(currentObjectiveGates[0].transform.position-currentObjectiveGates[nextGateID].transform.position).magnitude/60;
+		nextGateArrow.GetComponent<TweenPosition>().duration=(currentObjectiveGates[0].transform.position-currentObjectiveGates[nextGateID].transform.position).magnitude/60;
 		
 		nextGateArrow.GetComponent<NextGateArrow>().StartRayCast();
 		EventDelegate.Add(nextGateArrow.GetComponent<UIPlayTween>().onFinished,()=>{nextGateArrow.LookAt(currentObjectiveGates[2].transform);

@@ -259,13 +259,15 @@ public static class PhotonNetwork
 	/// <summary>Another player leaves the room: the objects they instantiated are destroyed and every script gets OnPhotonPlayerDisconnected.</summary>
 	public static void RemoteLeavesRoom(PhotonPlayer remote)
 	{
-		if (room == null || !room.players.Remove(remote)) return;
+		if (room == null || !room.players.Contains(remote)) return;
 		foreach (GameObject go in instantiated.ToArray())
 		{
 			if (go == null) continue;
 			PhotonView view = go.GetComponentInChildren<PhotonView>();
 			if (view != null && view.viewID / MaxViewIds == remote.ID) { Object.Destroy(go); instantiated.Remove(go); }
 		}
+		// the callback still finds the player as the owner of their views
 		EngineLoop.Broadcast("OnPhotonPlayerDisconnected", remote);
+		room.players.Remove(remote);
 	}
 }

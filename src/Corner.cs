@@ -1,0 +1,10 @@
+/// <summary>
+/// Which corner of the truck a wheel sits at.
+/// </summary>
+public enum Corner
+{
+	FrontLeft,
+	FrontRight,
+	RearLeft,
+	RearRight
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Which end of the truck a suspension setting is for.
+/// </summary>
+public enum FrontOrRear
+{
+	Front,
+	Rear,
+	Both
+}

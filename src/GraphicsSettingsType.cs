@@ -1,0 +1,11 @@
+public enum GraphicsSettingsType
+{
+	FPS,
+	Dust,
+	Terrain,
+	Shadows,
+	PostProcessing,
+	Reflections,
+	TextureSize,
+	Resolution
+}

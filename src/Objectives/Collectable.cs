@@ -1,0 +1,21 @@
+using UnityEngine;
+
+namespace Objectives
+{
+public class Collectable : MonoBehaviour, ISingularObjective
+{
+	public int singularID;
+	public bool isActive;
+
+	public int SingularID
+	{get{return singularID;}}
+
+	void OnTriggerEnter(Collider other)
+	{
+		if(other.attachedRigidbody==TruckMainSlave.Instance.rigidbody)
+		{
+			ObjectiveManager.OnCollectable(this);
+		}
+	}
+}
+}

@@ -1,0 +1,4 @@
+namespace Objectives
+{
+public enum ObjectiveType { TimedGate, ChallengeGate, Secret }
+}

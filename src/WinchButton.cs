@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class WinchButton : MonoBehaviour
+{
+	public static bool isWinchOn;
+
+	public static void TurnOffWinch()
+	{
+		isWinchOn = false;
+	}
+}
