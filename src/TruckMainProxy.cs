@@ -141,7 +141,6 @@ public class TruckMainProxy : MonoBehaviour
         SetParts5(partsList);
 
         SetWheels();
-        TireWidth(); TireHeight(); WheelSize(); WheelSelect(); TireSelect();
         SetSuspensionOption();
         SetColors();
         SetParts();

@@ -12,7 +12,7 @@ public class Collectable : MonoBehaviour, ISingularObjective
 
 	void OnTriggerEnter(Collider other)
 	{
-		if(other.attachedRigidbody==TruckMainSlave.Instance.rigidbody)
+		if(other.transform.IsChildOf(TruckMainSlave.Instance.transform))
 		{
 			ObjectiveManager.OnCollectable(this);
 		}

@@ -21,7 +21,7 @@ public class GateObjective : MonoBehaviour
 
 	void OnTriggerEnter(Collider other)
 	{
-		if(other.attachedRigidbody==TruckMainSlave.Instance.rigidbody)
+		if(other.transform.IsChildOf(TruckMainSlave.Instance.transform))
 		{
 			ObjectiveManager.OnGateHit(this);
 		}

@@ -15,7 +15,7 @@ public class SecretCollectable : MonoBehaviour, ISingularObjective
 
 	void OnTriggerEnter(Collider other)
 	{
-		if(other.attachedRigidbody==TruckMainSlave.Instance.rigidbody)
+		if(other.transform.IsChildOf(TruckMainSlave.Instance.transform))
 		{
 			ObjectiveManager.OnSecret(this);
 			GetComponent<Goat>().isCollected=true;

@@ -281,7 +281,7 @@ namespace UnityEngine
 
 		static void Send(Collider c, string message, object value)
 		{
-			if (!c) return;
+			if (!c || !c.gameObject.activeInHierarchy) return;
 			c.gameObject.SendMessage(message, value);
 			Rigidbody body = c.attachedRigidbody;
 			if (body != null && body.gameObject != c.gameObject) body.gameObject.SendMessage(message, value);

@@ -103,7 +103,7 @@ namespace Game.Tests
 			Assert.False(ObjectiveManager.isGateObjectiveActive);
 			Assert.Equal(money + 300, MoneyManager.CurrentMoney);
 			Assert.Equal("1|0|0,0", SaveManager.LoadObjectiveStates("Level1"));
-			Assert.InRange(SaveManager.LoadTimedRaceBestTimes("Level1", 1), 4f, 6f);
+			Assert.InRange(SaveManager.LoadTimedRaceBestTimes("Level1", 1), 9f, 11f);
 			Assert.Same(SetupLevel.Instance.orangeGate, Timed(0).renderer.sharedMaterial);
 			Assert.False(Timed(2).gameObject.activeSelf);
 			Assert.Equal("300", Timed(0).moneyValueLabel.text);

@@ -11,10 +11,15 @@ namespace Game.Tests
 	{
 		readonly List<string> errors = new List<string>();
 
+		void Listen()
+		{
+			Application.RegisterLogCallback((text, stack, type) => { if (type == LogType.Exception || type == LogType.Error) errors.Add(text + "\n" + stack); });
+		}
+
 		/// <summary>The multiplayer panel alone (no truck), started by the frame loop.</summary>
 		MultiplayerMain Panel()
 		{
-			Application.RegisterLogCallback((text, stack, type) => { if (type == LogType.Exception || type == LogType.Error) errors.Add(text + "\n" + stack); });
+			Listen();
 			MultiplayerScene.RegisterPrefabs();
 			MultiplayerScene.Build();
 			EngineLoop.Run(0.1f);
@@ -24,7 +29,7 @@ namespace Game.Tests
 		/// <summary>The whole main scene as the start loads it (garage truck included).</summary>
 		MultiplayerMain MainScene()
 		{
-			Application.RegisterLogCallback((text, stack, type) => { if (type == LogType.Exception || type == LogType.Error) errors.Add(text + "\n" + stack); });
+			Listen();
 			Scenes.Register();
 			Application.LoadLevel("MainScene");
 			EngineLoop.Step();
@@ -63,7 +68,7 @@ namespace Game.Tests
 		[Fact]
 		public void PlayerIdIsMadeSavedAndReusedAndToggleTurnsMultiplayerOnAndOff()
 		{
-			string prefs = World.Fresh();
+			World.Fresh();
 			MultiplayerMain main = Panel();
 			string id = main.thisPlayerId.thisPlayerIdLabel.text;
 			Assert.Matches("^[A-Z][a-z]+[A-Z][a-z]+[0-9]{3}$", id);

@@ -13,6 +13,8 @@ namespace Game.Tests
 			EngineLoop.Reset();
 			PurchaseManager.shoppingCart = new PurchaseManager.ShoppingCart();
 			MoneyManager.MoneyMultiplier = 1f;
+			StatisticsManager.SetTruckStatistics(new Statistics());
+			StatisticsManager.SetOverallStatistics(new Statistics());
 			Screen.SetResolution(1920, 1080, true);
 			Scenes.Register();
 			Scenes.BuildMainScene();
@@ -65,7 +67,7 @@ namespace Game.Tests
 			Assert.Equal(0f, QualitySettings.shadowDistance);
 
 			Tap("SettingsPanel/ControlsTab");
-			Assert.Equal(0, PlayerPrefs.GetInt("SettingsTerrainDetail"));
+			Assert.Equal(60, PlayerPrefs.GetInt("SettingsFPS"));
 
 			Run();
 			Assert.Equal(LevelManager.TypeOfLevelDisplay.HighLowWithNoFill, LevelManager.Instance.typeOfLevelDisplay);
@@ -144,7 +146,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void GraphicsStepsWrapAtBothEndsAndAnOlderSaveIsResetOnce()
+		public void GraphicsStepsWrapResolutionNeverUpscalesAndAnOlderSaveIsResetOnce()
 		{
 			World.Fresh();
 			PlayerPrefs.SetInt("NeedsResetOfSettings", 0);
