@@ -38,7 +38,7 @@ public class MeshColliderScheduler : MonoBehaviour {
 			// Adds five colliders per frame between progress updates to keep the loading screen
 			// responsive.
 			if(index % 5 == 0) {
-				LevelManager.Instance.loadingWorld.GetComponent<LoadingWorld>().Increment ((float)index / ((float)colliderObjects.Count-1));
+				LevelManager.Instance.loadingWorld.GetComponent<LoadingWorld>().Increment ((float)index / (float)colliderObjects.Count);
 				yield return 0;
 			}
 		}

@@ -80,7 +80,6 @@ public class ObjectiveState
         }
 
         SaveManager.SaveObjectiveStates(LevelManager.Instance.currentLevel, GetSaveString());
-        LoadObjectiveStates(LevelManager.Instance.currentLevel);
     }
 
     //load objective state from savedata

@@ -110,7 +110,7 @@ public class TruckMainMaster : TruckMainProxy
 	public void Power(int amount, bool flag)
 	{
 		currentPowertrainOption.power += amount;
-		PurchaseManager.SelectUpgrade(CartPurchaseType.Power, currentPowertrainOption.power, MoneyManager.powertrainUpgradeCosts[currentPowertrainOption.power - 1]);
+		PurchaseManager.SelectUpgrade(CartPurchaseType.Power, currentPowertrainOption.power - 1, MoneyManager.powertrainUpgradeCosts[currentPowertrainOption.power - 1]);
 	}
 
 	public void Traction(int amount, bool flag)

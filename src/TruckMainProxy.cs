@@ -141,6 +141,7 @@ public class TruckMainProxy : MonoBehaviour
         SetParts5(partsList);
 
         SetWheels();
+        TireWidth(); TireHeight(); WheelSize(); WheelSelect(); TireSelect();
         SetSuspensionOption();
         SetColors();
         SetParts();

@@ -62,6 +62,7 @@ namespace UnityEngine
 			pendingLevel = null;
 			fixedAccumulator = 0f;
 			Time.Reset();
+			Screen.Reset();
 			Physics.Reset();
 			Application.loadedLevelName = "";
 		}

@@ -86,6 +86,8 @@ namespace UnityEngine
 		public static int width { get; private set; } = 1920;
 		public static int height { get; private set; } = 1080;
 		public static bool fullScreen = true;
+		/// <summary>A new run starts on the native screen size.</summary>
+		internal static void Reset() { SetResolution(1920, 1080, true); }
 		public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
 		public static void SetResolution(int width, int height, bool fullscreen)
 		{

@@ -7,7 +7,7 @@ namespace Game.Tests
 	/// <summary>J14 graphics settings, J15 controls and settings, J16 statistics, and the rules they rest on.</summary>
 	public class SettingsTests
 	{
-		/// <summary>One run of the game on the current PlayerPrefs file: MainScene built and started on a 1920x1080 screen.</summary>
+		/// <summary>One run of the game on the current PlayerPrefs file: MainScene built and started.</summary>
 		static void Run()
 		{
 			EngineLoop.Reset();
@@ -15,7 +15,6 @@ namespace Game.Tests
 			MoneyManager.MoneyMultiplier = 1f;
 			StatisticsManager.SetTruckStatistics(new Statistics());
 			StatisticsManager.SetOverallStatistics(new Statistics());
-			Screen.SetResolution(1920, 1080, true);
 			Scenes.Register();
 			Scenes.BuildMainScene();
 			EngineLoop.Step();
