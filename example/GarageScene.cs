@@ -1,9 +1,9 @@
 // The garage's part of the main scene: the truck prefab "XJay" (parts in categories and groups, a
 // price table, wheel options, front and rear suspension types, four wheels, the three Substance
-// materials and the vehicle physics) and the garage controls that load it and change it: the
-// parts browser, the powertrain selector and the truck loader (last: it builds the truck as it wakes,
-// so the parts browser must be awake and later parts find the truck). Names of tappable objects are what
-// tests look up.
+// materials and the vehicle physics) and the garage controls that change it: the parts browser, the
+// powertrain selector and, last, the truck loader, which builds the truck as it wakes (the parts
+// browser is awake by then, and the parts built later find the truck). Names of tappable objects
+// are what tests look up.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -54,9 +54,9 @@ public static class GarageScene
 		master.partCategories.Add(Category("FrontBumper", new[] { parts["P10"] }, new[] { parts["P11"], parts["P12"] }, new GameObject[0]));
 		master.partCategories.Add(Category("Hood", new[] { parts["P20"] }, new[] { parts["P21"] }));
 		master.upgradePrices = new UpgradeClasses.UpgradePricesJson { RimSize = 120, RimStyle = 150, IFS = 900, TiresHeight = 140, TireStyle = 110, TireWidth = 130, SuspensionHeight = 250, SuspensionWidth = 200 };
-		foreach (string[] price in new[] { new[] { "2", "700" }, new[] { "11", "300" }, new[] { "12", "450" }, new[] { "21", "250" } })
+		foreach (KeyValuePair<string, int> price in new Dictionary<string, int> { { "2", 700 }, { "11", 300 }, { "12", 450 }, { "21", 250 } })
 		{
-			master.upgradePrices.BodyParts.Add(new UpgradeClasses.BodyPartPrice { PartNumber = price[0], Price = int.Parse(price[1]) });
+			master.upgradePrices.BodyParts.Add(new UpgradeClasses.BodyPartPrice { PartNumber = price.Key, Price = price.Value });
 		}
 
 		WheelOptions wheelOptions = new WheelOptions

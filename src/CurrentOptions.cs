@@ -33,6 +33,9 @@ public class CurrentPowertrainOption
 	public int brakes = 1;
 }
 
+/// <summary>
+/// Spring and damper amounts of both ends.
+/// </summary>
 public class CurrentSuspensionTuning
 {
 	public float frontSuspSpringAmount;

@@ -286,6 +286,9 @@ public class Minimap : MonoBehaviour {
 		else if (LevelManager.Instance.currentLevel.Equals("Level4")) {
 			mapSprite.mainTexture = level4;
 		}
+		if (Objectives.ObjectiveManager.objectiveStates == null) {
+			Objectives.ObjectiveManager.objectiveStates = new ObjectiveState();
+		}
 		Objectives.ObjectiveManager.objectiveStates.LoadObjectiveStates(LevelManager.Instance.currentLevel);
 
 		secretsLabel.text = Objectives.ObjectiveManager.objectiveStates.secretsCompleted + "/" + LevelManager.Instance.GetSecretsCount(LevelManager.Instance.currentLevel);

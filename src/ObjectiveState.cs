@@ -80,6 +80,7 @@ public class ObjectiveState
         }
 
         SaveManager.SaveObjectiveStates(LevelManager.Instance.currentLevel, GetSaveString());
+        LoadObjectiveStates(LevelManager.Instance.currentLevel);
     }
 
     //load objective state from savedata
