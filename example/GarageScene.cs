@@ -6,6 +6,7 @@
 // are what tests look up.
 using System.Collections.Generic;
 using UnityEngine;
+using static SceneParts;
 
 public static class GarageScene
 {
@@ -213,17 +214,5 @@ public static class GarageScene
 			Child(bar, "Tick" + i).AddComponent<UISprite>();
 		}
 		return bar;
-	}
-
-	static GameObject Child(GameObject parent, string name)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		return go;
-	}
-
-	static UIButton Button(GameObject parent, string name)
-	{
-		return Child(parent, name).AddComponent<UIButton>();
 	}
 }

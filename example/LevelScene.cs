@@ -6,6 +6,7 @@
 // driven truck is the garage's. It is built inactive and then started, as a loaded scene starts, so
 // every Awake finds its inspector values.
 using UnityEngine;
+using static SceneParts;
 using Objectives;
 
 public static class LevelScene
@@ -82,14 +83,14 @@ public static class LevelScene
 		arrow.AddComponent<NextGateArrow>().layerMask = 1 << LayerMask.NameToLayer("Ground");
 
 		GameplaySounds sounds = Child(level, "GameplaySounds").AddComponent<GameplaySounds>();
-		sounds.collectable = Clip("Collectable");
-		sounds.secret = Clip("Secret");
-		sounds.finishGate = Clip("FinishGate");
-		sounds.intermediateGate = Clip("IntermediateGate");
-		sounds.rollIntoObjective = Clip("RollIntoObjective");
-		sounds.countdown = Clip("Countdown");
-		sounds.goButton = Clip("GoButton");
-		sounds.iap = Clip("Iap");
+		sounds.collectable = Clip("Collectable", 0.1f);
+		sounds.secret = Clip("Secret", 0.1f);
+		sounds.finishGate = Clip("FinishGate", 0.1f);
+		sounds.intermediateGate = Clip("IntermediateGate", 0.1f);
+		sounds.rollIntoObjective = Clip("RollIntoObjective", 0.1f);
+		sounds.countdown = Clip("Countdown", 0.1f);
+		sounds.goButton = Clip("GoButton", 0.1f);
+		sounds.iap = Clip("Iap", 0.1f);
 
 		BuildHud(level);
 		// the level holds the driven truck as it starts, so the garage's loader makes it first if needed
@@ -256,33 +257,10 @@ public static class LevelScene
 		return go;
 	}
 
-	static GameObject Child(GameObject parent, string name)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		go.transform.localPosition = Vector3.zero;
-		return go;
-	}
-
-	static UILabel Label(GameObject parent, string name)
-	{
-		return Child(parent, name).AddComponent<UILabel>();
-	}
-
-	static UIButton Button(GameObject parent, string name)
-	{
-		return Child(parent, name).AddComponent<UIButton>();
-	}
-
 	static UILabel Tweened(UILabel label)
 	{
 		label.gameObject.AddComponent<TweenPosition>().enabled = false;
 		label.gameObject.AddComponent<UIPlayTween>();
 		return label;
-	}
-
-	static AudioClip Clip(string name)
-	{
-		return AudioClip.Create(name, 4410, 1, 44100, false, false);
 	}
 }

@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
+using static SceneParts;
 
 public static class MenuScene
 {
@@ -233,27 +234,5 @@ public static class MenuScene
 		online.dontShowAgainCheck = Child(dontShowAgain.gameObject, "Check").AddComponent<UISprite>();
 		online.dontShowAgainCheck.gameObject.SetActive(false);
 		notice.SetActive(false);
-	}
-
-	static AudioClip Clip(string name, float seconds)
-	{
-		return AudioClip.Create(name, (int)(seconds * 22050), 1, 22050, false, false);
-	}
-
-	static GameObject Child(GameObject parent, string name)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		return go;
-	}
-
-	static UILabel Label(GameObject parent, string name)
-	{
-		return Child(parent, name).AddComponent<UILabel>();
-	}
-
-	static UIButton Button(GameObject parent, string name)
-	{
-		return Child(parent, name).AddComponent<UIButton>();
 	}
 }

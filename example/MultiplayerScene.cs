@@ -4,6 +4,7 @@
 // truck "YotaProxy". Names of tappable objects are what tests look up.
 using System.Collections.Generic;
 using UnityEngine;
+using static SceneParts;
 
 public static class MultiplayerScene
 {
@@ -140,33 +141,11 @@ public static class MultiplayerScene
 		return row;
 	}
 
-	static GameObject Child(GameObject parent, string name)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		return go;
-	}
-
 	static GameObject Dialog(GameObject parent, string name)
 	{
 		GameObject dialog = Child(parent, name);
 		dialog.SetActive(false);
 		return dialog;
-	}
-
-	static UIButton Button(GameObject parent, string name)
-	{
-		return Child(parent, name).AddComponent<UIButton>();
-	}
-
-	static UILabel Label(GameObject parent, string name)
-	{
-		return Child(parent, name).AddComponent<UILabel>();
-	}
-
-	static UISprite Sprite(GameObject parent, string name)
-	{
-		return Child(parent, name).AddComponent<UISprite>();
 	}
 
 	static UIInput Field(GameObject parent, string name, string defaultText)

@@ -3,6 +3,7 @@
 // setting), the statistics keeper and the achievements with their trophies.
 using System.Collections.Generic;
 using UnityEngine;
+using static SceneParts;
 
 public static class SettingsScene
 {
@@ -37,13 +38,6 @@ public static class SettingsScene
 		Setting(graphics, GraphicsSettingsType.Shadows, true);
 		Setting(graphics, GraphicsSettingsType.TextureSize, true);
 		Setting(graphics, GraphicsSettingsType.Resolution, true);
-	}
-
-	static GameObject Child(GameObject parent, string name)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		return go;
 	}
 
 	/// <summary>A tab button (SettingsButton with sprite, button and background) and the controls it shows.</summary>

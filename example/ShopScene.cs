@@ -4,6 +4,7 @@
 // the sponsor buttons). Names of tappable objects are what tests look up.
 using System;
 using UnityEngine;
+using static SceneParts;
 
 public static class ShopScene
 {
@@ -101,22 +102,5 @@ public static class ShopScene
 		button.multiplier = Label(go, "Multiplier");
 		go.AddComponent<UIButton>().onClick.Add(new EventDelegate(button.Clicked));
 		return button;
-	}
-
-	static GameObject Child(GameObject parent, string name)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		return go;
-	}
-
-	static UILabel Label(GameObject parent, string name)
-	{
-		return Child(parent, name).AddComponent<UILabel>();
-	}
-
-	static UIButton Button(GameObject parent, string name)
-	{
-		return Child(parent, name).AddComponent<UIButton>();
 	}
 }

@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using UnityEngine;
 using Managers;
 using Xunit;
+using static Game.Tests.World;
 
 namespace Game.Tests
 {
@@ -25,8 +26,6 @@ namespace Game.Tests
 			EngineLoop.Run(0.2f);
 			return TruckMainMaster.Instance;
 		}
-
-		static void Click(Component button) { UICamera.Notify(button.gameObject, "OnClick", null); }
 
 		static string[] Shown(PartsCategoryGUI gui) { return gui.allElements.Where(e => e.gameObject.activeSelf).Select(e => e.name).ToArray(); }
 

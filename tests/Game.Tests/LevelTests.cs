@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Objectives;
 using Xunit;
+using static Game.Tests.World;
 
 namespace Game.Tests
 {
@@ -35,11 +36,6 @@ namespace Game.Tests
 			Truck.velocity = (to - from).normalized * 25f;
 			EngineLoop.Run((to - from).magnitude / 25f);
 			Truck.velocity = Vector3.zero;
-		}
-
-		static void Click(Component button)
-		{
-			UICamera.Notify(button.gameObject, "OnClick", null);
 		}
 
 		/// <summary>Rolls into the start gate of the race at z, takes the offer and waits for GO.</summary>

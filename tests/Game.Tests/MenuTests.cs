@@ -2,35 +2,13 @@ using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.World;
 
 namespace Game.Tests
 {
 	/// <summary>J1-J7: splash, main menu, garage cameras, menu sounds, patch and news, poll, online mode.</summary>
 	public class MenuTests
 	{
-		static GameObject Find(string path)
-		{
-			string[] names = path.Split('/');
-			Transform t = GameObject.Find(names[0]).transform;
-			for (int i = 1; i < names.Length; i++) t = t.Find(names[i]);
-			return t.gameObject;
-		}
-
-		static void Tap(string path)
-		{
-			GameObject go = Find(path);
-			UICamera.Notify(go, "OnPress", true);
-			UICamera.Notify(go, "OnClick", null);
-			UICamera.Notify(go, "OnPress", false);
-		}
-
-		static List<string> CaptureLog()
-		{
-			List<string> log = new List<string>();
-			Application.RegisterLogCallback((text, stack, type) => log.Add(text));
-			return log;
-		}
-
 		static MenuCameras MenuWithViews()
 		{
 			World.Fresh();

@@ -1,6 +1,7 @@
 using System.Globalization;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.World;
 
 namespace Game.Tests
 {
@@ -19,22 +20,6 @@ namespace Game.Tests
 			Scenes.BuildMainScene();
 			EngineLoop.Step();
 			EngineLoop.Step();
-		}
-
-		static GameObject Find(string path)
-		{
-			string[] names = path.Split('/');
-			Transform t = GameObject.Find(names[0]).transform;
-			for (int i = 1; i < names.Length; i++) t = t.Find(names[i]);
-			return t.gameObject;
-		}
-
-		static void Tap(string path)
-		{
-			GameObject go = Find(path);
-			UICamera.Notify(go, "OnPress", true);
-			UICamera.Notify(go, "OnClick", null);
-			UICamera.Notify(go, "OnPress", false);
 		}
 
 		static string Label(string setting)

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -16,6 +17,36 @@ namespace Game.Tests
 			string prefs = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N") + ".txt");
 			Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", prefs);
 			return prefs;
+		}
+
+		/// <summary>The object at a path of names from a root object, e.g. "Menu/Parts/Label".</summary>
+		public static GameObject Find(string path)
+		{
+			string[] names = path.Split('/');
+			Transform t = GameObject.Find(names[0]).transform;
+			for (int i = 1; i < names.Length; i++) t = t.Find(names[i]);
+			return t.gameObject;
+		}
+
+		/// <summary>A tap as the UI camera delivers it: pressed, clicked, released.</summary>
+		public static void Tap(string path)
+		{
+			GameObject go = Find(path);
+			UICamera.Notify(go, "OnPress", true);
+			UICamera.Notify(go, "OnClick", null);
+			UICamera.Notify(go, "OnPress", false);
+		}
+
+		public static void Click(Component button)
+		{
+			UICamera.Notify(button.gameObject, "OnClick", null);
+		}
+
+		public static List<string> CaptureLog()
+		{
+			List<string> log = new List<string>();
+			Application.RegisterLogCallback((text, stack, type) => log.Add(text));
+			return log;
 		}
 	}
 }
