@@ -93,9 +93,6 @@ public static class LevelScene
 		sounds.iap = Clip("Iap", 0.1f);
 
 		BuildHud(level);
-		// the level holds the driven truck as it starts, so the garage's loader makes it first if needed
-		if (TruckMainSlave.Instance == null)
-			TruckSelectionGUI.Instance.LoadTruck(false);
 		level.SetActive(true);
 	}
 
