@@ -25,7 +25,7 @@ public class UILabel : UIWidget
 
 public class UISprite : UIWidget
 {
-	public enum Type { Simple, Sliced }
+	public enum Type { Simple }
 
 	public Type type = Type.Simple;
 }

@@ -276,21 +276,14 @@ namespace UnityEngine
 			return true;
 		}
 
-		internal static IEnumerator InvokeForEnumerator(MonoBehaviour mb, string name, object value)
+		// ---- coroutines ----
+
+		internal static IEnumerator InvokeForEnumerator(MonoBehaviour mb, string name)
 		{
 			MethodInfo m = FindMethod(mb.GetType(), name);
 			if (m == null) { Debug.LogError("Coroutine '" + name + "' couldn't be started!"); return null; }
-			object[] args = m.GetParameters().Length == 0 ? null : new object[] { value };
-			return m.Invoke(mb, args) as IEnumerator;
+			return m.Invoke(mb, m.GetParameters().Length == 0 ? null : new object[] { null }) as IEnumerator;
 		}
-
-		internal static IEnumerator InvokeLater(MonoBehaviour mb, string name, float time)
-		{
-			yield return new WaitForSeconds(time);
-			CallMessage(mb, name, null, false);
-		}
-
-		// ---- coroutines ----
 
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
 		{

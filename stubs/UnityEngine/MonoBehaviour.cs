@@ -13,9 +13,6 @@ namespace UnityEngine
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
-
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour owner;
@@ -35,26 +32,21 @@ namespace UnityEngine
 		[System.NonSerialized] internal bool enableSent;
 		[System.NonSerialized] internal List<Coroutine> coroutines = new List<Coroutine>();
 
-		public bool useGUILayout = true;
-
 		public Coroutine StartCoroutine(IEnumerator routine) { return EngineLoop.StartCoroutine(this, routine, null); }
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-		public Coroutine StartCoroutine(string methodName, object value)
+		public Coroutine StartCoroutine(string methodName)
 		{
-			IEnumerator routine = EngineLoop.InvokeForEnumerator(this, methodName, value);
+			IEnumerator routine = EngineLoop.InvokeForEnumerator(this, methodName);
 			return routine == null ? null : EngineLoop.StartCoroutine(this, routine, methodName);
 		}
 		public void StopCoroutine(IEnumerator routine)
 		{
 			foreach (Coroutine c in coroutines.ToArray()) if (c.routine == routine) EngineLoop.EndCoroutine(c);
 		}
-		public void StopCoroutine(Coroutine routine) { if (routine != null) EngineLoop.EndCoroutine(routine); }
+		/// <summary>As in the engine, this stops only the coroutines started by that name.</summary>
 		public void StopCoroutine(string methodName)
 		{
 			foreach (Coroutine c in coroutines.ToArray()) if (c.methodName == methodName) EngineLoop.EndCoroutine(c);
 		}
 		public void StopAllCoroutines() { foreach (Coroutine c in coroutines.ToArray()) EngineLoop.EndCoroutine(c); }
-
-		public void Invoke(string methodName, float time) { StartCoroutine(EngineLoop.InvokeLater(this, methodName, time)); }
 	}
 }

@@ -25,15 +25,12 @@ namespace UnityEngine
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
 		public static void Destroy(Object obj) { EngineLoop.ScheduleDestroy(obj, 0f); }
-		public static void Destroy(Object obj, float t) { EngineLoop.ScheduleDestroy(obj, t); }
-		public static void DestroyImmediate(Object obj) { EngineLoop.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
 			if (go != null) go.transform.root.gameObject.dontDestroy = true;
 		}
 
-		public static Object Instantiate(Object original) { return EngineLoop.Clone(original, null, null); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return EngineLoop.Clone(original, position, rotation); }
 		public static T Instantiate<T>(T original) where T : Object { return (T)EngineLoop.Clone(original, null, null); }
 
@@ -49,7 +46,6 @@ namespace UnityEngine
 			foreach (Object o in EngineLoop.FindLive(typeof(T))) list.Add((T)o);
 			return list.ToArray();
 		}
-		public static Object[] FindObjectsOfType(System.Type type) { return new List<Object>(EngineLoop.FindLive(type)).ToArray(); }
 
 		public static void print(object message) { Debug.Log(message); }
 	}
@@ -73,10 +69,6 @@ namespace UnityEngine
 			components.Add(transformComponent);
 			if (!isAsset) EngineLoop.Register(this);
 		}
-		public GameObject(string name, params System.Type[] componentTypes) : this(name)
-		{
-			foreach (System.Type t in componentTypes) AddComponent(t);
-		}
 
 		public Transform transform { get { return transformComponent; } }
 		public GameObject gameObject { get { return this; } }
@@ -99,7 +91,6 @@ namespace UnityEngine
 			bool nowActive = activeInHierarchy;
 			if (wasActive != nowActive) EngineLoop.ActivationChanged(this, nowActive);
 		}
-		public bool CompareTag(string value) { return tag == value; }
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 		public Component AddComponent(System.Type componentType)
@@ -157,9 +148,7 @@ namespace UnityEngine
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
 
-		public void SendMessage(string methodName) { EngineLoop.SendMessage(this, methodName, null, false); }
 		public void SendMessage(string methodName, object value) { EngineLoop.SendMessage(this, methodName, value, true); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { EngineLoop.SendMessage(this, methodName, value, true); }
 
 		public static GameObject Find(string name)
 		{
@@ -172,14 +161,7 @@ namespace UnityEngine
 			foreach (GameObject go in EngineLoop.LiveObjects()) if (go.tag == tag && go.activeInHierarchy) list.Add(go);
 			return list.ToArray();
 		}
-		public static GameObject FindWithTag(string tag)
-		{
-			GameObject[] all = FindGameObjectsWithTag(tag);
-			return all.Length > 0 ? all[0] : null;
-		}
 	}
-
-	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
 	public class Component : Object
 	{
@@ -187,10 +169,8 @@ namespace UnityEngine
 		public GameObject gameObject { get { return attachedTo; } internal set { attachedTo = value; } }
 		public Transform transform { get { return attachedTo.transform; } }
 		public override string name { get { return attachedTo.name; } set { attachedTo.name = value; } }
-		public string tag { get { return attachedTo.tag; } set { attachedTo.tag = value; } }
 
 		public T GetComponent<T>() { return attachedTo.GetComponent<T>(); }
-		public Component GetComponent(System.Type type) { return attachedTo.GetComponent(type); }
 		public T[] GetComponents<T>() { return attachedTo.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() { return attachedTo.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() { return attachedTo.GetComponentsInChildren<T>(false); }
@@ -203,9 +183,6 @@ namespace UnityEngine
 		public Collider collider { get { return attachedTo.collider; } }
 		public AudioSource audio { get { return attachedTo.audio; } }
 		public Camera camera { get { return attachedTo.camera; } }
-
-		public void SendMessage(string methodName) { attachedTo.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { attachedTo.SendMessage(methodName, value); }
 	}
 
 	public class Behaviour : Component
@@ -221,6 +198,5 @@ namespace UnityEngine
 				EngineLoop.EnabledChanged(this);
 			}
 		}
-		public bool isActiveAndEnabled { get { return enabledFlag && attachedTo.activeInHierarchy; } }
 	}
 }

@@ -12,8 +12,7 @@ namespace UnityEngine
 	{
 		None = 0,
 		FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
-		FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
-		FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
+		FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64
 	}
 
 	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
@@ -28,7 +27,6 @@ namespace UnityEngine
 		public bool useGravity = true;
 		public bool isKinematic;
 		public RigidbodyConstraints constraints;
-		public Vector3 centerOfMass;
 		[NonSerialized] internal Vector3 force;
 
 		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
@@ -45,15 +43,10 @@ namespace UnityEngine
 				case ForceMode.VelocityChange: velocity += f; break;
 			}
 		}
-		public void MovePosition(Vector3 p) { position = p; }
-		public void MoveRotation(Quaternion r) { rotation = r; }
 	}
 
 	public class PhysicMaterial : Object
 	{
-		public float dynamicFriction = 0.6f;
-		public float staticFriction = 0.6f;
-		public float bounciness;
 		public PhysicMaterial() { name = "PhysicMaterial"; }
 		public PhysicMaterial(string name) { this.name = name; }
 	}
@@ -63,7 +56,6 @@ namespace UnityEngine
 		public bool enabled = true;
 		public bool isTrigger;
 		public PhysicMaterial sharedMaterial;
-		public PhysicMaterial material { get { return sharedMaterial; } set { sharedMaterial = value; } }
 		public Rigidbody attachedRigidbody
 		{
 			get
@@ -138,7 +130,6 @@ namespace UnityEngine
 	public class MeshCollider : Collider
 	{
 		public Mesh sharedMesh;
-		public bool convex;
 		public bool smoothSphereCollisions;
 		internal override Bounds LocalBounds()
 		{
@@ -152,26 +143,20 @@ namespace UnityEngine
 	{
 		public Vector3 relativeVelocity { get; internal set; }
 		public Collider collider { get; internal set; }
-		public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
-		public Transform transform { get { return collider.transform; } }
-		public GameObject gameObject { get { return collider.gameObject; } }
 	}
 
-	public enum ConfigurableJointMotion { Locked, Limited, Free }
+	public enum ConfigurableJointMotion { Locked, Free }
 
 	public class Joint : Component
 	{
 		public Rigidbody connectedBody;
-		public Vector3 anchor;
-		public Vector3 axis = Vector3.right;
 		public float breakForce = Mathf.Infinity;
 		public float breakTorque = Mathf.Infinity;
 	}
 
 	public class ConfigurableJoint : Joint
 	{
-		public ConfigurableJointMotion xMotion, yMotion, zMotion;
-		public ConfigurableJointMotion angularXMotion, angularYMotion, angularZMotion;
+		public ConfigurableJointMotion angularXMotion;
 	}
 
 	public struct RaycastHit
@@ -180,8 +165,6 @@ namespace UnityEngine
 		public Vector3 normal;
 		public float distance;
 		public Collider collider;
-		public Transform transform { get { return collider == null ? null : collider.transform; } }
-		public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
 	}
 
 	public struct LayerMask
@@ -191,7 +174,6 @@ namespace UnityEngine
 		public static implicit operator int(LayerMask mask) { return mask.value; }
 		public static implicit operator LayerMask(int intVal) { return new LayerMask { value = intVal }; }
 		public static int NameToLayer(string layerName) { return Array.IndexOf(names, layerName); }
-		public static string LayerToName(int layer) { return layer >= 0 && layer < names.Length ? names[layer] : ""; }
 	}
 
 	public static class Physics
@@ -300,12 +282,7 @@ namespace UnityEngine
 				}
 		}
 
-		public static bool Raycast(Vector3 origin, Vector3 direction) { RaycastHit hit; return Raycast(new Ray(origin, direction), out hit, Mathf.Infinity, DefaultRaycastLayers); }
-		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) { RaycastHit hit; return Raycast(new Ray(origin, direction), out hit, maxDistance, DefaultRaycastLayers); }
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) { return Raycast(new Ray(origin, direction), out hitInfo, Mathf.Infinity, DefaultRaycastLayers); }
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) { return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, DefaultRaycastLayers); }
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) { return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask); }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, Mathf.Infinity, DefaultRaycastLayers); }
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { return Raycast(ray, out hitInfo, maxDistance, DefaultRaycastLayers); }
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
 		{
@@ -315,10 +292,6 @@ namespace UnityEngine
 		}
 
 		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction) { return RaycastAll(new Ray(origin, direction), Mathf.Infinity, DefaultRaycastLayers); }
-		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance) { return RaycastAll(new Ray(origin, direction), maxDistance, DefaultRaycastLayers); }
-		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) { return RaycastAll(new Ray(origin, direction), maxDistance, layerMask); }
-		public static RaycastHit[] RaycastAll(Ray ray) { return RaycastAll(ray, Mathf.Infinity, DefaultRaycastLayers); }
-		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance) { return RaycastAll(ray, maxDistance, DefaultRaycastLayers); }
 		/// <summary>All hits along the ray, nearest first.</summary>
 		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask)
 		{

@@ -28,8 +28,8 @@ namespace UnityEngine
 		internal virtual Material Copy() { Material m = new Material(this); m.name = name + " (Instance)"; return m; }
 	}
 
-	public enum ProceduralCacheSize { Tiny, Medium, Heavy, NoLimit, None, High = Heavy }
-	public enum ProceduralPropertyType { Boolean, Float, Vector2, Vector3, Vector4, Color3, Color4, Enum, Texture }
+	public enum ProceduralCacheSize { Medium, Heavy, None, High = Heavy }
+	public enum ProceduralPropertyType { Color3, Enum }
 
 	public class ProceduralPropertyDescription
 	{
@@ -59,20 +59,15 @@ namespace UnityEngine
 		}
 
 		public ProceduralPropertyDescription[] GetProceduralPropertyDescriptions() { return properties; }
-		public bool HasProceduralProperty(string inputName) { return inputs.ContainsKey(inputName) || System.Array.Exists(properties, p => p.name == inputName); }
 		T Get<T>(string inputName) { object v; return inputs.TryGetValue(inputName, out v) && v is T t ? t : default(T); }
 		public void SetProceduralColor(string inputName, Color value) { inputs[inputName] = value; }
 		public Color GetProceduralColor(string inputName) { return Get<Color>(inputName); }
 		public void SetProceduralFloat(string inputName, float value) { inputs[inputName] = value; }
-		public float GetProceduralFloat(string inputName) { return Get<float>(inputName); }
 		public void SetProceduralEnum(string inputName, int value) { inputs[inputName] = value; }
 		public int GetProceduralEnum(string inputName) { return Get<int>(inputName); }
 		public void RebuildTextures() { rebuildCount++; }
-		public void RebuildTexturesImmediately() { rebuildCount++; }
 		public void ClearCache() { }
 	}
-
-	public struct BoneWeight { }
 
 	public class Mesh : Object
 	{
@@ -92,11 +87,6 @@ namespace UnityEngine
 		public int vertexCount { get { return vertexArray.Length; } }
 
 		public void MarkDynamic() { isDynamic = true; }
-		public void Clear()
-		{
-			vertexArray = new Vector3[0]; triangleArray = new int[0]; normals = new Vector3[0];
-			tangents = new Vector4[0]; colors32 = new Color32[0]; uv = new Vector2[0]; bounds = new Bounds();
-		}
 		public void RecalculateBounds()
 		{
 			if (vertexArray.Length == 0) { bounds = new Bounds(); return; }
@@ -104,11 +94,9 @@ namespace UnityEngine
 			foreach (Vector3 v in vertexArray) b.Encapsulate(v);
 			bounds = b;
 		}
-		public void RecalculateNormals() { }
 
 		/// <summary>Concatenates the meshes, each moved by its matrix, into this one.</summary>
 		public void CombineMeshes(CombineInstance[] combine) { CombineMeshes(combine, true, true); }
-		public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes) { CombineMeshes(combine, mergeSubMeshes, true); }
 		public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes, bool useMatrices)
 		{
 			List<Vector3> verts = new List<Vector3>();
@@ -139,22 +127,12 @@ namespace UnityEngine
 	public struct CombineInstance
 	{
 		public Mesh mesh;
-		public int subMeshIndex;
 		public Matrix4x4 transform;
 	}
 
 	public class MeshFilter : Component
 	{
 		public Mesh sharedMesh;
-		public Mesh mesh
-		{
-			get
-			{
-				if (sharedMesh == null) sharedMesh = new Mesh();
-				return sharedMesh;
-			}
-			set { sharedMesh = value; }
-		}
 	}
 
 	public class Renderer : Component
@@ -177,32 +155,19 @@ namespace UnityEngine
 			}
 			set { shared = value; instanced = true; }
 		}
-		public Bounds bounds
-		{
-			get
-			{
-				MeshFilter mf = GetComponent<MeshFilter>();
-				Bounds local = mf != null && mf.sharedMesh != null ? mf.sharedMesh.bounds : new Bounds();
-				return new Bounds(transform.TransformPoint(local.center), Vector3.Scale(local.size, transform.lossyScale));
-			}
-		}
 	}
 
 	public class MeshRenderer : Renderer { }
 	public class LineRenderer : Renderer { }
-	public class ParticleEmitter : Component { public bool emit = true; }
+	public class ParticleEmitter : Component { }
 
 	public class AnimationCurve
 	{
-		public float Evaluate(float time) { return 0f; }
 	}
 
 	public class Camera : Behaviour
 	{
 		public float fieldOfView = 60f;
-		public float nearClipPlane = 0.3f;
-		public float farClipPlane = 1000f;
-		public float depth;
 		public static Camera main
 		{
 			get
@@ -211,7 +176,6 @@ namespace UnityEngine
 				return null;
 			}
 		}
-		public float aspect { get { return (float)Screen.width / Screen.height; } }
 
 		/// <summary>Perspective projection to pixels (z = distance in front of the camera).</summary>
 		public Vector3 WorldToScreenPoint(Vector3 position)
@@ -242,8 +206,6 @@ namespace UnityEngine
 		public float volume = 1f;
 		public float pitch = 1f;
 		public bool loop;
-		public bool mute;
-		public bool playOnAwake = true;
 		[System.NonSerialized] float playEnd = -1f;
 
 		public bool isPlaying
@@ -259,15 +221,11 @@ namespace UnityEngine
 			float length = clip == null ? 0f : clip.length / Mathf.Max(Mathf.Abs(pitch), 0.01f);
 			playEnd = Time.realtimeSinceStartup + length;
 		}
-		public void PlayOneShot(AudioClip oneShot) { PlayOneShot(oneShot, 1f); }
-		public void PlayOneShot(AudioClip oneShot, float volumeScale) { }
-		public void Stop() { playEnd = -1f; }
 	}
 
 	public class AudioListener : Behaviour
 	{
 		public static float volume = 1f;
-		public static bool pause;
 		/// <summary>Nothing is mixed here, so the output is silence.</summary>
 		public static void GetOutputData(float[] samples, int channel) { System.Array.Clear(samples, 0, samples.Length); }
 	}

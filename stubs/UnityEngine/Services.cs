@@ -37,7 +37,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum LogType { Error, Assert, Warning, Log, Exception }
+	public enum LogType { Error, Warning, Log, Exception }
 
 	public static class Debug
 	{
@@ -48,14 +48,10 @@ namespace UnityEngine
 			Application.Notify(text, stackTrace ?? "", type);
 		}
 		public static void Log(object message) { Write(LogType.Log, message, null); }
-		public static void Log(object message, Object context) { Write(LogType.Log, message, null); }
 		public static void LogWarning(object message) { Write(LogType.Warning, message, null); }
-		public static void LogWarning(object message, Object context) { Write(LogType.Warning, message, null); }
 		public static void LogError(object message) { Write(LogType.Error, message, null); }
-		public static void LogError(object message, Object context) { Write(LogType.Error, message, null); }
 		public static void LogException(Exception exception) { Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message, exception.StackTrace); }
 		public static void LogException(Exception exception, Object context) { LogException(exception); }
-		public static void DrawRay(Vector3 start, Vector3 dir) { }
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
 		public static void DrawLine(Vector3 start, Vector3 end) { }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
@@ -71,8 +67,6 @@ namespace UnityEngine
 		public static string loadedLevelName { get; internal set; } = "";
 		public static int targetFrameRate = -1;
 		public static string dataPath { get { return AppContext.BaseDirectory.TrimEnd('/', '\\'); } }
-		public static string persistentDataPath { get { return Path.GetDirectoryName(PlayerPrefs.FilePath); } }
-		public static bool isEditor { get { return false; } }
 
 		/// <summary>Destroys the scene's objects but those kept by DontDestroyOnLoad and runs the builder registered under that name.</summary>
 		public static void LoadLevel(string name) { EngineLoop.LoadLevel(name); }
@@ -88,7 +82,6 @@ namespace UnityEngine
 		public static bool fullScreen = true;
 		/// <summary>A new run starts on the native screen size.</summary>
 		internal static void Reset() { SetResolution(1920, 1080, true); }
-		public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
 		public static void SetResolution(int width, int height, bool fullscreen)
 		{
 			Screen.width = width;
@@ -157,8 +150,6 @@ namespace UnityEngine
 		}
 
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-		public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
-		public static void DeleteAll() { Values.Clear(); Save(); }
 
 		public static void SetString(string key, string value) { Set(key, "s" + value); }
 		public static void SetInt(string key, int value) { Set(key, "i" + value.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
@@ -199,7 +190,6 @@ namespace UnityEngine
 
 	public class AsyncOperation : YieldInstruction
 	{
-		public bool isDone { get { return true; } }
 	}
 
 	/// <summary>
@@ -232,7 +222,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>Fetches http(s) and file:// URLs for real.</summary>
-	public class WWW : IDisposable
+	public class WWW
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(20) };
 		readonly Task<byte[]> download;
@@ -265,7 +255,6 @@ namespace UnityEngine
 		}
 		public byte[] bytes { get { return download.IsCompleted && !download.IsFaulted && !download.IsCanceled ? download.Result : new byte[0]; } }
 		public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
-		public void Dispose() { }
 	}
 
 	public static class GUILayout
