@@ -80,7 +80,9 @@ public static class ShopScene
 		gui.socialGrid = Child(gui.IapPanel, "Sponsors").AddComponent<UIGrid>();
 		gui.currencyPrefab = StorePrefab("CurrencyButton", IAPButton.IAPType.Currency);
 		gui.multiplierPrefab = StorePrefab("MultiplierButton", IAPButton.IAPType.Multiplier);
-		gui.videoAdPrefab = StorePrefab("VideoAdButton", IAPButton.IAPType.VideoAd);
+		// the video button is part of the store's scene, so it is hidden from the first opening on while no ad is ready
+		gui.videoButton = StoreButton(Child(gui.currencyGrid.gameObject, "VideoAdButton"), IAPButton.IAPType.VideoAd).gameObject;
+		gui.currencyButtons.Add(gui.videoButton.GetComponent<IAPButton>());
 		foreach (string sponsor in sponsors)
 		{
 			gui.socialButtons.Add(StoreButton(Child(gui.socialGrid.gameObject, sponsor), IAPButton.IAPType.SocialLink));

@@ -78,12 +78,12 @@ namespace Game.Tests
 		{
 			World.Fresh();
 			MoneyManager.CurrentMoney = 1000;
-			List<string> log = new List<string>();
-			Application.RegisterLogCallback((text, stack, type) => log.Add(text));
+			List<string> log = World.CaptureLog();
 			Run();
 			Tap("Level/HUD/MoneyButton");
 			EngineLoop.Step();
 			Assert.Equal(0f, Time.timeScale);
+			Assert.False(Find(Store + "Currency/VideoAdButton").activeSelf);    // no ad is ready
 			Assert.True(Find(Store + "Sponsors/GigabitIAP").activeInHierarchy);
 			Assert.Equal("$0.99", Text(Store + "Currency/CurrencyButton(Clone)1/Cost"));
 			Assert.Equal("25,000", Text(Store + "Currency/CurrencyButton(Clone)1/Currency"));
@@ -98,7 +98,6 @@ namespace Game.Tests
 
 			Tap("Level/HUD/MultiplierButton");
 			EngineLoop.Step();
-			Assert.False(Find(Store + "Currency/VideoAdButton(Clone)").activeSelf);    // no ad is ready
 			Tap(Store + "Restore");
 			Assert.Equal(1000, MoneyManager.CurrentMoney);
 			Tap(Store + "Sponsors/GigabitIAP");
@@ -164,7 +163,7 @@ namespace Game.Tests
 			List<string> names = new List<string>();
 			foreach (Transform child in Find(Store + "Currency").transform) names.Add(child.name);
 			foreach (Transform child in Find(Store + "Multipliers").transform) names.Add(child.name);
-			Assert.Equal(new[] { "VideoAdButton(Clone)", "CurrencyButton(Clone)1", "CurrencyButton(Clone)2", "CurrencyButton(Clone)3", "MultiplierButton(Clone)1", "MultiplierButton(Clone)2" }, names);
+			Assert.Equal(new[] { "VideoAdButton", "CurrencyButton(Clone)1", "CurrencyButton(Clone)2", "CurrencyButton(Clone)3", "MultiplierButton(Clone)1", "MultiplierButton(Clone)2" }, names);
 		}
 	}
 }
