@@ -17,12 +17,7 @@ namespace Game.Tests
 		static TruckMainMaster Garage(bool fresh = true)
 		{
 			if (fresh) World.Fresh();
-			else EngineLoop.Reset();
-			PurchaseManager.shoppingCart = new PurchaseManager.ShoppingCart();
-			PurchaseManager.lastUpgrade = new PurchaseManager.LastUpgrade();
-			PurchaseManager.paintUnlocks.Clear();
-			Scenes.Register();
-			Application.LoadLevel("MainScene");
+			MainScene();
 			EngineLoop.Run(0.2f);
 			return TruckMainMaster.Instance;
 		}

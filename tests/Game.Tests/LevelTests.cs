@@ -17,15 +17,12 @@ namespace Game.Tests
 		static void Level(string savedStates = null)
 		{
 			World.Fresh();
-			PurchaseManager.shoppingCart = new PurchaseManager.ShoppingCart();
 			ObjectiveManager.nextGateID = 1;
 			ObjectiveManager.currentLap = 0;
 			ObjectiveManager.isGateObjectiveActive = false;
-			MoneyManager.MoneyMultiplier = 1f;
 			if (savedStates != null)
 				SaveManager.SaveObjectiveStates("Level1", savedStates);
-			Scenes.Register();
-			Application.LoadLevel("MainScene");
+			MainScene();
 			EngineLoop.Run(0.2f);
 		}
 

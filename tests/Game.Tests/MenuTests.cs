@@ -12,9 +12,7 @@ namespace Game.Tests
 		static MenuCameras MenuWithViews()
 		{
 			World.Fresh();
-			PurchaseManager.shoppingCart = new PurchaseManager.ShoppingCart();
-			Scenes.Register();
-			Scenes.BuildMainScene();
+			MainScene();
 			EngineLoop.Step();
 			return MenuCameras.Instance;
 		}
@@ -129,9 +127,7 @@ namespace Game.Tests
 			Assert.False(Find("MainMenu/Trucks/Tutorial").activeSelf);
 			Assert.Equal("false,true,true,true,true,true", SaveManager.LoadTutorialStates());
 
-			EngineLoop.Reset();
-			Scenes.Register();
-			Scenes.BuildMainScene();
+			MainScene();
 			EngineLoop.Step();
 			Assert.False(MainMenuButtons.Instance.truckTutorialIsNeeded);
 			Assert.False(Find("MainMenu/Trucks/Tutorial").activeSelf);

@@ -30,8 +30,7 @@ namespace Game.Tests
 		MultiplayerMain MainScene()
 		{
 			Listen();
-			Scenes.Register();
-			Application.LoadLevel("MainScene");
+			World.MainScene();
 			EngineLoop.Step();
 			return MultiplayerMain.Instance;
 		}

@@ -11,13 +11,9 @@ namespace Game.Tests
 		/// <summary>One run of the game on the current PlayerPrefs file: MainScene built and started.</summary>
 		static void Run()
 		{
-			EngineLoop.Reset();
-			PurchaseManager.shoppingCart = new PurchaseManager.ShoppingCart();
-			MoneyManager.MoneyMultiplier = 1f;
 			StatisticsManager.SetTruckStatistics(new Statistics());
 			StatisticsManager.SetOverallStatistics(new Statistics());
-			Scenes.Register();
-			Scenes.BuildMainScene();
+			MainScene();
 			EngineLoop.Step();
 			EngineLoop.Step();
 		}

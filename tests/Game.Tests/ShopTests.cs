@@ -30,12 +30,7 @@ namespace Game.Tests
 		/// <summary>Starts the main scene as a run of the game does, on the current PlayerPrefs file.</summary>
 		static void Run()
 		{
-			EngineLoop.Reset();
-			PurchaseManager.shoppingCart = new PurchaseManager.ShoppingCart();
-			PurchaseManager.lastUpgrade = new PurchaseManager.LastUpgrade();
-			PurchaseManager.paintUnlocks.Clear();
-			Scenes.Register();
-			Scenes.BuildMainScene();
+			World.MainScene();
 			EngineLoop.Step();
 		}
 

@@ -19,6 +19,21 @@ namespace Game.Tests
 			return prefs;
 		}
 
+		/// <summary>
+		/// One run of the game on the current PlayerPrefs file: the engine and the cart's statics
+		/// emptied, then MainScene loaded as the splash loads it.
+		/// </summary>
+		public static void MainScene()
+		{
+			EngineLoop.Reset();
+			PurchaseManager.shoppingCart = new PurchaseManager.ShoppingCart();
+			PurchaseManager.lastUpgrade = new PurchaseManager.LastUpgrade();
+			PurchaseManager.paintUnlocks.Clear();
+			MoneyManager.MoneyMultiplier = 1f;
+			Scenes.Register();
+			Application.LoadLevel("MainScene");
+		}
+
 		/// <summary>The object at a path of names from a root object, e.g. "Menu/Parts/Label".</summary>
 		public static GameObject Find(string path)
 		{
