@@ -172,7 +172,6 @@ public static class MenuScene
 		GameObject root = new GameObject("News");
 		NewsButtonsGUI news = root.AddComponent<NewsButtonsGUI>();
 		news.grid = Child(root, "Grid").AddComponent<UIGrid>();
-		news.grid.arrangement = UIGrid.Arrangement.Vertical;
 		news.grid.cellHeight = 60f;
 		news.newsButtons = new List<NewsButton>();
 		for (int i = 0; i < 4; i++)

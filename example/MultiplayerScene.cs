@@ -90,7 +90,6 @@ public static class MultiplayerScene
 
 		MultiplayerRoomList roomList = main.roomList = Child(panel, "RoomList").AddComponent<MultiplayerRoomList>();
 		roomList.grid = Child(roomList.gameObject, "Grid").AddComponent<UIGrid>();
-		roomList.grid.arrangement = UIGrid.Arrangement.Vertical;
 		roomList.grid.cellHeight = 60f;
 		roomList.selectedRoomEntryHighlighter = Child(roomList.gameObject, "Highlighter").transform;
 		roomList.noRoomsMessage = Label(roomList.gameObject, "NoRooms");

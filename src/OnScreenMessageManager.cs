@@ -244,7 +244,8 @@ public class OnScreenMessageManager : MonoBehaviour
 
     public void RaceStart(bool withCountdown)
     {
-        raceCR = RaceStartCR(withCountdown); StartCoroutine(raceCR);
+        raceCR = RaceStartCR(withCountdown);
+        StartCoroutine(raceCR);
     }
 
     IEnumerator RaceStartCR(bool withCountdown)
@@ -274,7 +275,8 @@ public class OnScreenMessageManager : MonoBehaviour
             NGUITools.SetActive(countdown.gameObject, true);
             // Timed races get a visible 3 second countdown; challenges only get a one second
             // pause.
-            countdownCR = ShowStartRaceCountdownCR(true, 3, true); yield return StartCoroutine(countdownCR);
+            countdownCR = ShowStartRaceCountdownCR(true, 3, true);
+            yield return StartCoroutine(countdownCR);
         }
         else
         {
@@ -345,7 +347,8 @@ public class OnScreenMessageManager : MonoBehaviour
         ObjectiveManager.EndGateObjective(false);
 
         NGUITools.SetActive(countdown.gameObject, false);
-        if (raceCR != null) StopCoroutine(raceCR); if (countdownCR != null) StopCoroutine(countdownCR);
+        if (raceCR != null) StopCoroutine(raceCR);
+        if (countdownCR != null) StopCoroutine(countdownCR);
         // Starting the race one frame later lets EndGateObjective finish before a new objective
         // begins.
         StartCoroutine(StartRaceIE());

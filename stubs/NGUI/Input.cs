@@ -82,8 +82,7 @@ public class UIButton : MonoBehaviour
 }
 
 /// <summary>
-/// The bar starts at its object's position and runs length UI units along x (along y when
-/// vertical). A press puts the value at UICamera.lastTouchPosition, a drag moves it by the drag
+/// The bar starts at its object's position and runs Length UI units along x. A press puts the value at UICamera.lastTouchPosition, a drag moves it by the drag
 /// distance; both run onChange when the value changes. Releasing raises onDragFinished. Setting
 /// value from code runs nothing.
 /// </summary>
@@ -91,8 +90,7 @@ public class UISlider : MonoBehaviour
 {
 	public delegate void OnDragFinished();
 
-	public bool vertical;
-	public float length = 100f;
+	const float Length = 100f;
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 	public OnDragFinished onDragFinished;
 	[SerializeField] float current;
@@ -115,14 +113,14 @@ public class UISlider : MonoBehaviour
 		if (pressed)
 		{
 			Vector3 start = transform.position;
-			SetByUser((vertical ? UICamera.lastTouchPosition.y - start.y : UICamera.lastTouchPosition.x - start.x) / length);
+			SetByUser((UICamera.lastTouchPosition.x - start.x) / Length);
 		}
 		else if (onDragFinished != null) onDragFinished();
 	}
 
 	void OnDrag(Vector2 delta)
 	{
-		SetByUser(current + (vertical ? delta.y : delta.x) / length);
+		SetByUser(current + delta.x / Length);
 	}
 }
 

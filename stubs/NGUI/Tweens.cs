@@ -71,18 +71,16 @@ public class TweenPosition : UITweener
 	}
 }
 
-/// <summary>Plays the tweens on tweenTarget (its own object when unset) and runs onFinished once they have all ended.</summary>
+/// <summary>Plays the tweens on its own object and runs onFinished once they have all ended.</summary>
 public class UIPlayTween : MonoBehaviour
 {
-	public GameObject tweenTarget;
 	public bool resetOnPlay;
 	public List<EventDelegate> onFinished = new List<EventDelegate>();
 	UITweener[] playing;
 
 	public void Play(bool forward)
 	{
-		GameObject target = tweenTarget != null ? tweenTarget : gameObject;
-		playing = target.GetComponents<UITweener>();
+		playing = GetComponents<UITweener>();
 		foreach (UITweener tween in playing)
 		{
 			tween.Play(forward);

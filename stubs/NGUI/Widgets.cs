@@ -56,22 +56,16 @@ public class UIInput : MonoBehaviour
 
 public class UIGrid : MonoBehaviour
 {
-	public enum Arrangement { Horizontal, Vertical }
-
-	public Arrangement arrangement = Arrangement.Horizontal;
-	public float cellWidth = 200f;
 	public float cellHeight = 200f;
 
-	/// <summary>Lays the active children out in a row (or a column), one cell apart, in child order.</summary>
+	/// <summary>Lays the active children out in a column, one cell apart, in child order.</summary>
 	public void Reposition()
 	{
 		int index = 0;
 		foreach (Transform child in transform)
 		{
 			if (!child.gameObject.activeSelf) continue;
-			child.localPosition = arrangement == Arrangement.Horizontal
-				? new Vector3(index * cellWidth, 0f, child.localPosition.z)
-				: new Vector3(0f, -index * cellHeight, child.localPosition.z);
+			child.localPosition = new Vector3(0f, -index * cellHeight, child.localPosition.z);
 			index++;
 		}
 	}

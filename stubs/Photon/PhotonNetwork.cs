@@ -1,7 +1,7 @@
 // Stand-in for the Photon multiplayer service (PUN): PhotonNetwork, with the service's rooms kept in
 // memory. Plain stand-in written from the game's calls; no network. Connecting, joining and leaving
 // complete on a later frame and the callbacks reach every live script as messages. What other
-// players would do over the network is done through the Remote* calls (start program and tests).
+// players would do over the network is done through the Remote* calls, which only tests use.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -99,11 +99,8 @@ public static class PhotonNetwork
 		if (state == PeerState.PeerCreated || state == PeerState.Disconnected) return;
 		Answer(() =>
 		{
-			bool wasInRoom = room != null;
-			if (wasInRoom) LeftRoom();
+			if (room != null) LeftRoom();
 			state = PeerState.Disconnected;
-			if (wasInRoom) EngineLoop.Broadcast("OnLeftRoom");
-			EngineLoop.Broadcast("OnDisconnectedFromPhoton");
 		});
 		state = PeerState.Disconnecting;
 	}
@@ -113,7 +110,7 @@ public static class PhotonNetwork
 		return Join(roomName, roomOptions == null ? 0 : roomOptions.maxPlayers);
 	}
 
-	/// <summary>Joins a room that exists; else every script gets OnPhotonJoinRoomFailed.</summary>
+	/// <summary>Joins a room that exists; else the client stays where it was.</summary>
 	public static bool JoinRoom(string roomName)
 	{
 		return Join(roomName, -1);
@@ -138,7 +135,6 @@ public static class PhotonNetwork
 			if (found == null || (found.maxPlayers > 0 && found.players.Count >= found.maxPlayers))
 			{
 				state = before;
-				EngineLoop.Broadcast("OnPhotonJoinRoomFailed", new object[] { (short)(found == null ? 32758 : 32765), found == null ? "Game does not exist" : "Game full" });
 				return;
 			}
 			room = found;
@@ -160,7 +156,6 @@ public static class PhotonNetwork
 			if (room == null) return;
 			LeftRoom();
 			state = PeerState.JoinedLobby;
-			EngineLoop.Broadcast("OnLeftRoom");
 		});
 		return true;
 	}
@@ -220,7 +215,7 @@ public static class PhotonNetwork
 		return null;
 	}
 
-	// ---- what other players do over the network (start program and tests) ----
+	// ---- what other players do over the network (tests) ----
 
 	/// <summary>Another player's room that exists on the service, with that player in it; JoinRoom can then join it.</summary>
 	public static PhotonPlayer RemoteCreatesRoom(string roomName, string playerName)
@@ -233,13 +228,12 @@ public static class PhotonNetwork
 		return host;
 	}
 
-	/// <summary>Another player joins the room the local player is in; every script gets OnPhotonPlayerConnected.</summary>
+	/// <summary>Another player joins the room the local player is in.</summary>
 	public static PhotonPlayer RemoteJoinsRoom(string playerName)
 	{
 		if (!inRoom) { Debug.LogWarning("Not in a room."); return null; }
 		PhotonPlayer remote = new PhotonPlayer(false, room.nextPlayerId++, playerName);
 		room.players.Add(remote);
-		EngineLoop.Broadcast("OnPhotonPlayerConnected", remote);
 		return remote;
 	}
 
@@ -248,12 +242,6 @@ public static class PhotonNetwork
 	{
 		if (!inRoom || !room.players.Contains(remote)) { Debug.LogWarning("Player is not in this room."); return null; }
 		return InstantiateFor(remote, prefabName, position, rotation);
-	}
-
-	/// <summary>Another player sets their properties: same as remote.SetCustomProperties(properties).</summary>
-	public static void RemoteSetsProperties(PhotonPlayer remote, ExitGames.Client.Photon.Hashtable properties)
-	{
-		remote.SetCustomProperties(properties);
 	}
 
 	/// <summary>Another player leaves the room: the objects they instantiated are destroyed and every script gets OnPhotonPlayerDisconnected.</summary>

@@ -1,7 +1,7 @@
 // Stand-in for the Unibill billing kit: Unibiller, PurchasableItem, UnibillState and
 // UnibillImplementation. Plain stand-in written from the game's calls: it sells nothing. The items
 // come from the game's data file Resources/Unibill/items (lines "id;localized price;description").
-// A purchase never completes and restoring restores nothing; only a test's own call marks an item paid.
+// A purchase never completes and restoring restores nothing.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -31,7 +31,6 @@ public class PurchasableItem
 	public string localizedPriceString;
 	public string description;
 	public bool AvailableToPurchase = true;
-	internal bool paidForTests;
 }
 
 public static class Unibiller
@@ -66,30 +65,11 @@ public static class Unibiller
 
 	public static void initiatePurchase(PurchasableItem item, string developerPayload)
 	{
-		if (item != null && item.paidForTests)
-		{
-			Debug.Log("Billing stand-in: " + item.Id + " was marked paid by a test.");
-			return;
-		}
 		Debug.Log("Billing stand-in: no purchase made for " + (item == null ? "nothing" : item.Id) + "; nothing was paid.");
 	}
 
 	public static void restoreTransactions()
 	{
 		Debug.Log("Billing stand-in: nothing to restore.");
-	}
-
-	/// <summary>For tests only: marks the item of that id paid, the one way anything counts as paid here.</summary>
-	public static PurchasableItem MarkPaidForTests(string id)
-	{
-		foreach (PurchasableItem item in AllPurchasableItems)
-		{
-			if (item.Id == id)
-			{
-				item.paidForTests = true;
-				return item;
-			}
-		}
-		return null;
 	}
 }

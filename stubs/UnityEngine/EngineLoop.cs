@@ -270,7 +270,7 @@ namespace UnityEngine
 			{
 				object result = m.Invoke(mb, args);
 				IEnumerator routine = result as IEnumerator;
-				if (routine != null) StartCoroutine(mb, routine, null);
+				if (routine != null) StartCoroutine(mb, routine);
 			}
 			catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e, mb); }
 			return true;
@@ -278,21 +278,14 @@ namespace UnityEngine
 
 		// ---- coroutines ----
 
-		internal static IEnumerator InvokeForEnumerator(MonoBehaviour mb, string name)
-		{
-			MethodInfo m = FindMethod(mb.GetType(), name);
-			if (m == null) { Debug.LogError("Coroutine '" + name + "' couldn't be started!"); return null; }
-			return m.Invoke(mb, m.GetParameters().Length == 0 ? null : new object[] { null }) as IEnumerator;
-		}
-
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			if (!owner.gameObject.activeInHierarchy)
 			{
 				Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			Coroutine c = new Coroutine { owner = owner, routine = routine, methodName = methodName };
+			Coroutine c = new Coroutine { owner = owner, routine = routine };
 			c.stack.Push(routine);
 			owner.coroutines.Add(c);
 			coroutines.Add(c);

@@ -17,7 +17,6 @@ namespace UnityEngine
 	{
 		internal MonoBehaviour owner;
 		internal IEnumerator routine;
-		internal string methodName;
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal object waitingFor;
 		internal float resumeTime;
@@ -32,20 +31,10 @@ namespace UnityEngine
 		[System.NonSerialized] internal bool enableSent;
 		[System.NonSerialized] internal List<Coroutine> coroutines = new List<Coroutine>();
 
-		public Coroutine StartCoroutine(IEnumerator routine) { return EngineLoop.StartCoroutine(this, routine, null); }
-		public Coroutine StartCoroutine(string methodName)
-		{
-			IEnumerator routine = EngineLoop.InvokeForEnumerator(this, methodName);
-			return routine == null ? null : EngineLoop.StartCoroutine(this, routine, methodName);
-		}
+		public Coroutine StartCoroutine(IEnumerator routine) { return EngineLoop.StartCoroutine(this, routine); }
 		public void StopCoroutine(IEnumerator routine)
 		{
 			foreach (Coroutine c in coroutines.ToArray()) if (c.routine == routine) EngineLoop.EndCoroutine(c);
-		}
-		/// <summary>As in the engine, this stops only the coroutines started by that name.</summary>
-		public void StopCoroutine(string methodName)
-		{
-			foreach (Coroutine c in coroutines.ToArray()) if (c.methodName == methodName) EngineLoop.EndCoroutine(c);
 		}
 		public void StopAllCoroutines() { foreach (Coroutine c in coroutines.ToArray()) EngineLoop.EndCoroutine(c); }
 	}

@@ -15,15 +15,12 @@ namespace UnityEngine
 		FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64
 	}
 
-	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
-
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity;
 		public Vector3 angularVelocity;
 		public float mass = 1f;
 		public float drag;
-		public float angularDrag = 0.05f;
 		public bool useGravity = true;
 		public bool isKinematic;
 		public RigidbodyConstraints constraints;
@@ -32,17 +29,7 @@ namespace UnityEngine
 		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
 
-		public void AddForce(Vector3 f) { AddForce(f, ForceMode.Force); }
-		public void AddForce(Vector3 f, ForceMode mode)
-		{
-			switch (mode)
-			{
-				case ForceMode.Force: force += f; break;
-				case ForceMode.Acceleration: force += f * mass; break;
-				case ForceMode.Impulse: velocity += f / mass; break;
-				case ForceMode.VelocityChange: velocity += f; break;
-			}
-		}
+		public void AddForce(Vector3 f) { force += f; }
 	}
 
 	public class PhysicMaterial : Object
@@ -179,10 +166,10 @@ namespace UnityEngine
 	public static class Physics
 	{
 		public const int DefaultRaycastLayers = ~(1 << 2);
-		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
+		static readonly Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 		static readonly HashSet<(Collider, Collider)> contacts = new HashSet<(Collider, Collider)>();
 
-		internal static void Reset() { contacts.Clear(); gravity = new Vector3(0f, -9.81f, 0f); }
+		internal static void Reset() { contacts.Clear(); }
 
 		internal static void Forget(List<GameObject> gone)
 		{
@@ -208,7 +195,7 @@ namespace UnityEngine
 				if ((c & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0;
 				if ((c & RigidbodyConstraints.FreezePositionY) != 0) v.y = 0;
 				if ((c & RigidbodyConstraints.FreezePositionZ) != 0) v.z = 0;
-				Vector3 w = rb.angularVelocity * (1f / (1f + rb.angularDrag * dt));
+				Vector3 w = rb.angularVelocity;
 				if ((c & RigidbodyConstraints.FreezeRotationX) != 0) w.x = 0;
 				if ((c & RigidbodyConstraints.FreezeRotationY) != 0) w.y = 0;
 				if ((c & RigidbodyConstraints.FreezeRotationZ) != 0) w.z = 0;

@@ -22,9 +22,8 @@ namespace UnityEngine
 		public Color color = Color.white;
 		public Texture mainTexture;
 		public Vector2 mainTextureOffset;
-		public Vector2 mainTextureScale = new Vector2(1f, 1f);
 		public Material() { name = "Material"; }
-		public Material(Material source) { name = source.name; color = source.color; mainTexture = source.mainTexture; mainTextureOffset = source.mainTextureOffset; mainTextureScale = source.mainTextureScale; }
+		public Material(Material source) { name = source.name; color = source.color; mainTexture = source.mainTexture; mainTextureOffset = source.mainTextureOffset; }
 		internal virtual Material Copy() { Material m = new Material(this); m.name = name + " (Instance)"; return m; }
 	}
 
@@ -45,7 +44,6 @@ namespace UnityEngine
 		ProceduralPropertyDescription[] properties;
 		Dictionary<string, object> inputs = new Dictionary<string, object>();
 		public ProceduralCacheSize cacheSize = ProceduralCacheSize.Medium;
-		public int rebuildCount { get; private set; }
 
 		/// <summary>The stand-in's material is made with the inputs its Substance asset would declare.</summary>
 		public ProceduralMaterial(params ProceduralPropertyDescription[] properties) { this.properties = properties; name = "ProceduralMaterial"; }
@@ -65,7 +63,7 @@ namespace UnityEngine
 		public void SetProceduralFloat(string inputName, float value) { inputs[inputName] = value; }
 		public void SetProceduralEnum(string inputName, int value) { inputs[inputName] = value; }
 		public int GetProceduralEnum(string inputName) { return Get<int>(inputName); }
-		public void RebuildTextures() { rebuildCount++; }
+		public void RebuildTextures() { }
 		public void ClearCache() { }
 	}
 
@@ -78,7 +76,6 @@ namespace UnityEngine
 		public Color32[] colors32 = new Color32[0];
 		public Vector2[] uv = new Vector2[0];
 		public Bounds bounds;
-		public bool isDynamic { get; private set; }
 
 		public Mesh() { name = ""; }
 
@@ -86,7 +83,7 @@ namespace UnityEngine
 		public int[] triangles { get { return (int[])triangleArray.Clone(); } set { triangleArray = (int[])value.Clone(); RecalculateBounds(); } }
 		public int vertexCount { get { return vertexArray.Length; } }
 
-		public void MarkDynamic() { isDynamic = true; }
+		public void MarkDynamic() { }
 		public void RecalculateBounds()
 		{
 			if (vertexArray.Length == 0) { bounds = new Bounds(); return; }
@@ -190,12 +187,11 @@ namespace UnityEngine
 	public class AudioClip : Object
 	{
 		public int samples { get; private set; }
-		public int channels { get; private set; }
 		public int frequency { get; private set; }
 		public float length { get { return frequency > 0 ? (float)samples / frequency : 0f; } }
 		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool _3D, bool stream)
 		{
-			return new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency };
+			return new AudioClip { name = name, samples = lengthSamples, frequency = frequency };
 		}
 	}
 

@@ -18,13 +18,11 @@ namespace UnityEngine
 		public static float timeScale = 1f;
 		public static int frameCount { get; private set; }
 		public static float realtimeSinceStartup { get; private set; }
-		public static float unscaledDeltaTime { get; private set; }
 		internal static bool inFixedStep;
 
 		internal static void BeginFrame(float unscaled)
 		{
 			frameCount++;
-			unscaledDeltaTime = unscaled;
 			realtimeSinceStartup += unscaled;
 			frameDelta = unscaled * timeScale;
 			time += frameDelta;
@@ -32,7 +30,7 @@ namespace UnityEngine
 
 		internal static void Reset()
 		{
-			time = 0f; frameDelta = 0f; frameCount = 0; realtimeSinceStartup = 0f; unscaledDeltaTime = 0f;
+			time = 0f; frameDelta = 0f; frameCount = 0; realtimeSinceStartup = 0f;
 			fixedDeltaTime = 0.02f; timeScale = 1f; inFixedStep = false;
 		}
 	}
@@ -79,14 +77,12 @@ namespace UnityEngine
 	{
 		public static int width { get; private set; } = 1920;
 		public static int height { get; private set; } = 1080;
-		public static bool fullScreen = true;
 		/// <summary>A new run starts on the native screen size.</summary>
 		internal static void Reset() { SetResolution(1920, 1080, true); }
 		public static void SetResolution(int width, int height, bool fullscreen)
 		{
 			Screen.width = width;
 			Screen.height = height;
-			fullScreen = fullscreen;
 		}
 	}
 
@@ -179,11 +175,9 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		public string text { get; private set; }
-		public byte[] bytes { get; private set; }
 		public TextAsset(string name, byte[] bytes)
 		{
 			this.name = name;
-			this.bytes = bytes;
 			text = System.Text.Encoding.UTF8.GetString(bytes);
 		}
 	}
@@ -226,11 +220,9 @@ namespace UnityEngine
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(20) };
 		readonly Task<byte[]> download;
-		public string url { get; private set; }
 
 		public WWW(string url)
 		{
-			this.url = url;
 			if (url.StartsWith("file://", StringComparison.OrdinalIgnoreCase))
 			{
 				string path = new Uri(url).LocalPath;
@@ -253,16 +245,13 @@ namespace UnityEngine
 				return string.IsNullOrEmpty(e.Message) ? e.GetType().Name : e.Message;
 			}
 		}
-		public byte[] bytes { get { return download.IsCompleted && !download.IsFaulted && !download.IsCanceled ? download.Result : new byte[0]; } }
-		public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
+		public string text { get { return download.IsCompleted && !download.IsFaulted && !download.IsCanceled ? System.Text.Encoding.UTF8.GetString(download.Result) : ""; } }
 	}
 
 	public static class GUILayout
 	{
-		public static void Label(string text, params GUILayoutOption[] options) { }
+		public static void Label(string text) { }
 	}
-
-	public class GUILayoutOption { }
 
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }

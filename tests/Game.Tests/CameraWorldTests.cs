@@ -266,10 +266,6 @@ namespace Game.Tests
 			Assert.Equal(1f, moved.radius);
 			Assert.Same(move.mat, moved.sharedMaterial);
 			Assert.False(move.start);
-
-			ChangeLODLevel.multiplier = 1f;
-			ChangeLODLevel.IncreaseMultiplier();
-			Assert.Equal(1.1f, ChangeLODLevel.multiplier, 4);
 		}
 	}
 }

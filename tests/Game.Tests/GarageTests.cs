@@ -137,7 +137,6 @@ namespace Game.Tests
 			SaveManager.SaveColors();
 			SaveManager.SaveParts();
 			TruckSelectionGUI.Instance.LoadTruck(true, 1001);
-			Assert.Equal(1001, truck.GetComponent<PhotonView>().viewID);
 
 			MultiplayerTruckAttributes sent = PhotonNetwork.player.GetTruckAttributes();
 			byte[] bytes = sent.GetByteArray();

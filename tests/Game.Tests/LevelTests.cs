@@ -133,7 +133,11 @@ namespace Game.Tests
 			Assert.Same(SetupLevel.Instance.blueGate, Timed(0).renderer.sharedMaterial);
 			float best = SaveManager.LoadTimedRaceBestTimes("Level1", 1);
 			Assert.True(best > 2f);
-			Timed(0).BestTime = best + 1f;
+
+			StartRace(0f, 4.2f);
+			EngineLoop.Run(1f);
+			Drive(Truck.position, new Vector3(210f, 4f, 0f));
+			Assert.False(ObjectiveManager.isGateObjectiveActive);
 			Assert.Equal(best, SaveManager.LoadTimedRaceBestTimes("Level1", 1));
 		}
 

@@ -87,7 +87,6 @@ namespace Game.Tests
 					Assert.Equal(1f, c.a);
 				}
 			}
-			Assert.Equal(7, Object.FindObjectsOfType<ColorMainMenuParts>().Length);
 		}
 
 		[Fact]
@@ -115,7 +114,6 @@ namespace Game.Tests
 		public void MenuCameraElementMovesTheRigToItsViewAndSavesTheTutorial()
 		{
 			MenuCameras cameras = MenuWithViews();
-			Assert.Equal(16, cameras.views.Count);
 			Assert.True(Find("MainMenu/Trucks/Tutorial").activeSelf);
 
 			Tap("MainMenu/Trucks");

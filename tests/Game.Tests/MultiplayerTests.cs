@@ -151,12 +151,16 @@ namespace Game.Tests
 			byte[] look = new byte[33];
 			look[6] = 1;
 			look[12] = 255;
-			PhotonNetwork.RemoteSetsProperties(friend, new Hashtable { { "tab", look }, { "tas", new short[] { 0, 2, 3 } } });
+			friend.SetCustomProperties(new Hashtable { { "tab", look }, { "tas", new short[] { 0, 2, 3 } } });
 			EngineLoop.Run(0.1f);
 			Assert.Equal(new Color(1f, 0f, 0f), proxy.bodyMat.GetProceduralColor("Color_1"));
 			Assert.True(proxy.rearSuspensions[1].model.activeSelf);
 			Assert.False(proxy.rearSuspensions[0].model.activeSelf);
 			Assert.Equal(new[] { "P02_Bumper", "P03_Hood" }, proxy.bodyParts.GetComponent<CombineMeshes>().allBodyParts.Select(p => p.go.name));
+
+			PhotonNetwork.RemoteLeavesRoom(friend);
+			EngineLoop.Step();
+			Assert.Same(TruckMainMaster.Instance, Assert.Single(Object.FindObjectsOfType<TruckMainProxy>()));
 			Assert.Empty(errors);
 		}
 
@@ -199,24 +203,6 @@ namespace Game.Tests
 			Tap(main.joinRoom.joinRoom);
 			Assert.Equal(PeerState.JoinedLobby, PhotonNetwork.connectionStateDetailed);
 			Assert.Equal(0, TruckMainMaster.Instance.GetComponent<PhotonView>().viewID);
-			Assert.Empty(errors);
-		}
-
-		// A remote player who leaves takes their proxy with them.
-		[Fact]
-		public void RemotePlayerLeavingDestroysTheirProxy()
-		{
-			World.Fresh();
-			MultiplayerMain main = MainScene();
-			TurnOn(main);
-			Tap(main.joinRoom.hostButton);
-			PhotonPlayer friend = PhotonNetwork.RemoteJoinsRoom("Friend");
-			PhotonNetwork.RemoteInstantiates(friend, "MultiplayerInstantiator", Vector3.zero, Quaternion.identity);
-			EngineLoop.Run(0.1f);
-			Assert.Equal(2, Object.FindObjectsOfType<TruckMainProxy>().Length);
-			PhotonNetwork.RemoteLeavesRoom(friend);
-			EngineLoop.Step();
-			Assert.Same(TruckMainMaster.Instance, Assert.Single(Object.FindObjectsOfType<TruckMainProxy>()));
 			Assert.Empty(errors);
 		}
 

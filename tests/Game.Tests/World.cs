@@ -38,18 +38,20 @@ namespace Game.Tests
 		public static GameObject Find(string path)
 		{
 			string[] names = path.Split('/');
-			Transform t = GameObject.Find(names[0]).transform;
+			// the store is closed (inactive) between openings: it is reached through its instance
+			Transform t = names[0] == "InAppPurchases" ? InAppPurchaseGUI.Instance.transform : GameObject.Find(names[0]).transform;
 			for (int i = 1; i < names.Length; i++) t = t.Find(names[i]);
 			return t.gameObject;
 		}
 
-		/// <summary>A tap as the UI camera delivers it: pressed, clicked, released.</summary>
+		/// <summary>A tap as the UI camera delivers it: pressed, clicked, released; then a frame.</summary>
 		public static void Tap(string path)
 		{
 			GameObject go = Find(path);
 			UICamera.Notify(go, "OnPress", true);
 			UICamera.Notify(go, "OnClick", null);
 			UICamera.Notify(go, "OnPress", false);
+			EngineLoop.Step();
 		}
 
 		public static void Click(Component button)
