@@ -173,6 +173,8 @@ public static class LevelScene
 		map.completedChallengeColor = Color.red;
 		map.completedTimedColor = new Color(1f, 0.5f, 0f);
 		map.cashedOutColor = Color.grey;
+		Button(hud, "MapButton").onClick.Add(new EventDelegate(map.Show));
+		Button(mapObject, "Close").onClick.Add(new EventDelegate(map.Hide));
 
 		NavMarker nav = Child(hud, "NavMarker").AddComponent<NavMarker>();
 		nav.placeOnOffButton = Button(nav.gameObject, "PlaceOnOff");

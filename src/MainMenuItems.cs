@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -32,6 +33,14 @@ public class MainMenuItems : MonoBehaviour
             ColorMainMenuParts comp = mmi.GetComponent<ColorMainMenuParts>();
             colors.Add(comp);
         }
+        StartCoroutine(TurnOnDefaultItemWhenStarted());
+    }
+
+    // The items gather their tweens in their own Start, so the default one opens a frame later.
+    IEnumerator TurnOnDefaultItemWhenStarted()
+    {
+        yield return 0;
+        TurnOnDefualtItem();
     }
 
     public void TurnOnDefualtItem()

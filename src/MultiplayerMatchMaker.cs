@@ -145,7 +145,7 @@ public class MultiplayerMatchmaker : Photon.PunBehaviour
                 Debug.Log("Player.ID is null: " + (player.ID == null));
                 Debug.Log("View is null: " + (view == null));
                 Debug.Log("View.owner is null: " + (view.owner == null));
-                Debug.Log("View.owner.ID is null: " + (view.owner.ID == null));
+                Debug.Log("View.owner.ID is null: " + (view.owner == null || view.owner.ID == null));
                 // Only the first view owned by the player receives the attributes, and that view
                 // must carry a TruckMainProxy.
                 if (player != null && view != null && view.owner != null && player.ID == view.owner.ID)

@@ -879,11 +879,12 @@ public class PurchaseManager : MonoBehaviour
                     if (!isCancelOrPurchase)
                     {
                         SaveManager.LoadPowertrain();
-                        // This assumes all three powertrain records are set. If any is null, this
-                        // throws after the reload.
-                        PurchaseManager.lastUpgrade.power.id = TruckMainMaster.Instance.currentPowertrainOption.power;
-                        PurchaseManager.lastUpgrade.traction.id = TruckMainMaster.Instance.currentPowertrainOption.traction;
-                        PurchaseManager.lastUpgrade.brakes.id = TruckMainMaster.Instance.currentPowertrainOption.brakes;
+                        if (PurchaseManager.lastUpgrade.power != null)
+                            PurchaseManager.lastUpgrade.power.id = TruckMainMaster.Instance.currentPowertrainOption.power;
+                        if (PurchaseManager.lastUpgrade.traction != null)
+                            PurchaseManager.lastUpgrade.traction.id = TruckMainMaster.Instance.currentPowertrainOption.traction;
+                        if (PurchaseManager.lastUpgrade.brakes != null)
+                            PurchaseManager.lastUpgrade.brakes.id = TruckMainMaster.Instance.currentPowertrainOption.brakes;
                     }
                     break;
                 case PurchaseCategory.Suspension:

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 /// <summary>
 /// References of the loaded level. isLevelLoaded is set once its colliders and objectives are
-/// ready; the minimap is filled then.
+/// ready; the minimap and the level completion panel are filled then.
 /// </summary>
 public class SetupLevel : MonoBehaviour
 {
@@ -34,5 +34,6 @@ public class SetupLevel : MonoBehaviour
 	void Start()
 	{
 		Minimap.Instance.Init();
+		LevelSelectCompletion.Instance.Init(LevelManager.Instance.currentLevel);
 	}
 }

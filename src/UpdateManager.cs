@@ -155,19 +155,16 @@ public class UpdateManager : MonoBehaviour {
         else {
 			Debug.Log("Success " + www.text);
 			success = true;
-			// Anything before the first '{' is dropped; with no '{' at all the callback is
-			// skipped.
+			// Anything before the first '{' is dropped; with no '{' at all the text stays empty.
 			start = www.text.IndexOf('{');
 			if (start >= 0) {
             	returnedText = www.text.Substring(start).Trim();
 			}
 		}
 
-        // On a failed fetch start stays 0, so ParseJson still runs with the empty default text and
-        // only recomputes prices.
-        if (start >= 0) {
-            callback(returnedText);
-        }
+        // On a failed fetch or a reply without JSON, ParseJson runs with empty text and only
+        // recomputes prices.
+        callback(returnedText);
     }
 
 	private void ParseJson(string text) {

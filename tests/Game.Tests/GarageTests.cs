@@ -72,6 +72,12 @@ namespace Game.Tests
 			PowertrainSelectorGUI gui = Object.FindObjectOfType<PowertrainSelectorGUI>();
 			int[] costs = MoneyManager.powertrainUpgradeCosts;
 			Assert.Equal("1/30", gui.powerLabel.text);
+			Click(gui.powerUp);
+			Assert.Equal(costs[1].ToString(), ShoppingCartGUI.Instance.powertrainCost.text);
+			Tap("ShoppingCart/CartButton");
+			Tap("ShoppingCart/Cart/Rows/Powertrain/Remove");    // only power was stepped
+			Assert.Equal("0", ShoppingCartGUI.Instance.powertrainCost.text);
+			Assert.Equal(0, PurchaseManager.shoppingCart.powertrainCost);
 			Click(gui.powerDown);
 			for (int i = 0; i < 30; i++) Click(gui.powerUp);
 			Assert.Equal("30/30", gui.powerLabel.text);

@@ -243,8 +243,6 @@ namespace Game.Tests
 			Assert.Equal(1, ObjectiveManager.SecretsCompleted);
 
 			LevelSelectCompletion completion = LevelSelectCompletion.Instance;
-			completion.Init("Level1");
-			EngineLoop.Step();
 			Assert.Equal("1/1", completion.remainingTimedLabel.text);
 			Assert.Equal("1/1", completion.remainingChallengeLabel.text);
 			Assert.Equal("1/2", completion.secretsLabel.text);
@@ -302,7 +300,7 @@ namespace Game.Tests
 			Assert.Equal("1/1", map.remainingTimedLabel.text);
 			Assert.Equal("0/1", map.remainingChallengeLabel.text);
 			Assert.Equal(3, System.Array.FindAll(map.collectableParent.GetComponentsInChildren<MinimapMarker>(), m => m.transform.localPosition.y > -5000f).Length);
-			map.Show();
+			Tap("Level/HUD/MapButton");
 			Assert.True(map.panel.enabled && map.markerButton.activeSelf);
 
 			Click(map.zoomIn);
@@ -321,7 +319,7 @@ namespace Game.Tests
 			Assert.Equal(new Vector3(100f, 0f, 50f), nav.markerPhysical.transform.position);
 			Drive(new Vector3(100f, 1f, 30f), new Vector3(100f, 1f, 50f));
 			Assert.False(nav.isPlaceOn || nav.markerPhysical.activeSelf || nav.markerIcon.activeSelf);
-			map.Hide();
+			Tap("Level/HUD/Minimap/Close");
 			Assert.False(map.panel.enabled || map.markerButton.activeSelf);
 		}
 

@@ -13,7 +13,7 @@ namespace Game.Tests
 		{
 			World.Fresh();
 			MainScene();
-			EngineLoop.Step();
+			EngineLoop.Run(3f);
 			return MenuCameras.Instance;
 		}
 
@@ -114,6 +114,9 @@ namespace Game.Tests
 		public void MenuCameraElementMovesTheRigToItsViewAndSavesTheTutorial()
 		{
 			MenuCameras cameras = MenuWithViews();
+			Assert.Equal(0f, Find("MainMenu/Home/Panel").transform.localPosition.x);    // the default item opened at start
+			Assert.Same(Find("MainMenu/Home").transform, SelectedMenuItem.instance.transform.parent);
+			Assert.True(Vector3.Distance(new Vector3(0f, 1f, 0f), cameras.target.localPosition) <= 0.05f);
 			Assert.True(Find("MainMenu/Trucks/Tutorial").activeSelf);
 
 			Tap("MainMenu/Trucks");
@@ -216,12 +219,18 @@ namespace Game.Tests
 			Assert.Equal("OpenURL: https://example.com/news/poll", log[report + 1]);
 		}
 
-		[Fact]
-		public void PatchThatFailsKeepsTheInspectorValues()
+		[Theory]
+		[InlineData(null)]
+		[InlineData("Service unavailable")]
+		public void PatchThatFailsOrHoldsNoJsonKeepsTheInspectorValues(string reply)
 		{
 			World.Fresh();
+			MoneyManager.powertrainUpgradeCosts = new int[30];    // as a new run of the game starts
 			MenuScene.Build();
-			UpdateManager.Instance.mainUpdateURL = "file://" + Path.Combine(Path.GetTempPath(), "no-such-patch.txt");
+			string patch = Path.Combine(Path.GetTempPath(), System.Guid.NewGuid().ToString("N") + "-patch.txt");
+			if (reply != null)
+				File.WriteAllText(patch, reply);
+			UpdateManager.Instance.mainUpdateURL = "file://" + patch;
 			EngineLoop.Step();
 
 			Assert.Equal(4000, UpdateManager.Instance.GetLevelCost(1));

@@ -165,7 +165,8 @@ namespace Game.Tests
 		}
 
 		// Joining a friend's room shows the connected dialog and spawns the truck; Leave asks, and
-		// yes leaves the room and shows the join controls again.
+		// yes leaves the room and shows the join controls again. A proxy left from that room (its
+		// player is in no room of ours) doesn't stop a later remote player's look.
 		[Fact]
 		public void JoinFriendRoomThenLeaveAsksAndLeaves()
 		{
@@ -180,6 +181,8 @@ namespace Game.Tests
 			Assert.True(Shown(main.joinRoom.connectedRoomDialog));
 			Assert.Equal("Bob", main.joinRoom.connectedRoomNickname.text);
 			Assert.Equal(2001, TruckMainMaster.Instance.GetComponent<PhotonView>().viewID);
+			PhotonNetwork.RemoteInstantiates(PhotonNetwork.RemoteJoinsRoom("Carol"), "MultiplayerInstantiator", Vector3.zero, Quaternion.identity);
+			EngineLoop.Run(0.1f);
 
 			Tap(main.joinRoom.leaveRoom);
 			Assert.True(Shown(main.joinRoom.leaveRoomDialog));
@@ -188,6 +191,15 @@ namespace Game.Tests
 			Assert.Equal(PeerState.JoinedLobby, PhotonNetwork.connectionStateDetailed);
 			Assert.False(Shown(main.joinRoom.connectedRoomDialog) || Shown(main.joinRoom.leaveRoomDialog));
 			Assert.True(Shown(main.joinRoom.joinRoom));
+
+			Tap(main.joinRoom.hostButton);
+			PhotonPlayer friend = PhotonNetwork.RemoteJoinsRoom("Friend");
+			PhotonNetwork.RemoteInstantiates(friend, "MultiplayerInstantiator", Vector3.zero, Quaternion.identity);
+			EngineLoop.Run(0.1f);
+			friend.SetCustomProperties(new Hashtable { { "tab", new byte[33] }, { "tas", new short[] { 0, 2, 3 } } });
+			EngineLoop.Run(0.1f);
+			TruckMainProxy proxy = Object.FindObjectsOfType<TruckMainProxy>().Single(p => p.GetComponent<PhotonView>().viewID == friend.ID * 1000 + 1);
+			Assert.Equal(new[] { "P02_Bumper", "P03_Hood" }, proxy.bodyParts.GetComponent<CombineMeshes>().allBodyParts.Select(p => p.go.name));
 			Assert.Empty(errors);
 		}
 
