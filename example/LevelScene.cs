@@ -122,6 +122,7 @@ public static class LevelScene
 		messages.multiplierLabel = Label(Child(hud, "Multiplier"), "MultiplierLabel");
 		messages.multiplierButton = Button(hud, "MultiplierButton");
 		messages.cameraNumberLabel = Label(hud, "CameraNumber");
+		Button(hud, "CameraButton").onClick.Add(new EventDelegate(TruckCameras.Instance.NextCamera));
 		messages.multiplierMessageDialog = Child(hud, "MultiplierDialog");
 		messages.multiplierMessageClose = Button(messages.multiplierMessageDialog, "Close");
 		messages.multiplierMessageDialog.SetActive(false);

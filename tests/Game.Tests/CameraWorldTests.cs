@@ -24,30 +24,73 @@ namespace Game.Tests
 
 		static Transform Find<T>() where T : Component { return Object.FindObjectOfType<T>().transform; }
 
+		// J20: the HUD's camera button steps through the kinds, each on alone with the listener under
+		// it; the number is shown and saved, and the next run starts on the chosen kind.
 		[Fact]
-		public void TruckCamerasFollowTheMovingTruck()
+		public void J20_CameraButtonStepsThroughTheKindsAndTheNextRunStartsOnTheChosenOne()
 		{
 			World.Fresh();
+			World.MainScene();
+			EngineLoop.Run(0.2f);
+			Transform rig = TruckCameras.Instance.transform;
+			CameraFree free = rig.GetComponentsInChildren<CameraFree>(true)[0];
+			GameObject touch = CameraTouchContainer.Instance.gameObject;
+			for (int press = 1; press <= rig.childCount + 2; press++)
+			{
+				World.Tap("Level/HUD/CameraButton");
+				EngineLoop.Step();
+				int kind = press % rig.childCount;
+				Assert.Equal(kind.ToString(), World.Find("Level/HUD/CameraNumber").GetComponent<UILabel>().text);
+				foreach (Transform other in rig) Assert.Equal(other == rig.GetChild(kind), other.gameObject.activeSelf);
+				Assert.True(CameraManager.CameraHolder.transform.IsChildOf(rig.GetChild(kind)));
+				if (kind == 3)
+					Assert.True(Vector3.Distance(rig.GetChild(kind).position, TruckMainSlave.Instance.transform.position) < 6f);
+				float yaw = free.horizRotation.localRotation.eulerAngles.y;
+				UICamera.Notify(touch, "OnDrag", new Vector2(100f, 0f));
+				Assert.Equal(kind == 5, yaw != free.horizRotation.localRotation.eulerAngles.y);
+			}
+
+			World.MainScene();
+			EngineLoop.Run(0.2f);
+			Assert.Equal("2", World.Find("Level/HUD/CameraNumber").GetComponent<UILabel>().text);
+			foreach (Transform kind in TruckCameras.Instance.transform) Assert.Equal(kind.name == "CameraSpeedCam", kind.gameObject.activeSelf);
+		}
+
+		/// <summary>The truck driving along x past a hill for 2 s, watched by the camera kind of that saved number.</summary>
+		static Rigidbody DriveWatchedBy(int kind)
+		{
+			World.Fresh();
+			SaveManager.SaveActiveCameras(kind.ToString());
 			CameraScene.Box("Ground", new Vector3(0f, -1f, 0f), new Vector3(1000f, 2f, 1000f), Ground, false);
 			CameraScene.Box("Hill", new Vector3(13f, 1f, 3f), new Vector3(6f, 2f, 2f), Ground, false);
 			Rigidbody truck = Truck(new Vector3(0f, 0.5f, 0f), 90f, new Vector3(10f, 0f, 0f));
 			CameraScene.Build();
-			Object.FindObjectOfType<CameraStationary>().turnOffDistance = 15f;
+			TruckCameras.Instance.GetComponentsInChildren<CameraStationary>(true)[0].turnOffDistance = 15f;
 			EngineLoop.Run(2f);
-			Vector3 at = truck.position;
-			Assert.Equal(20f, at.x, 1);
+			Assert.Equal(20f, truck.position.x, 1);
+			return truck;
+		}
 
+		[Fact]
+		public void TruckCamerasFollowTheMovingTruck()
+		{
+			Vector3 at = DriveWatchedBy(0).position;
 			Vector3 follow = Find<CameraFollow>().position;
 			Assert.InRange(at.x - follow.x, 4f, 9f);
 			Assert.True(follow.y > at.y + 1f && Mathf.Abs(follow.z) < 0.1f);
+			DriveWatchedBy(1);
 			Transform angled = Find<CameraFollowAngled>();
 			Assert.InRange(angled.position.x, 10f, 16f);
 			Assert.Equal(3f, angled.position.z, 1);
 			Assert.True(angled.position.y > 2f, "lifted above the hill under it");
+			DriveWatchedBy(2);
 			Assert.Equal(70f, Object.FindObjectOfType<CameraSpeedCam>().GetComponent<Camera>().fieldOfView, 1);
+			at = DriveWatchedBy(3).position;
 			Transform stationary = Find<CameraStationary>();
 			Assert.Equal(2f, stationary.position.y, 3);
 			Assert.InRange(stationary.position.x, 5f, at.x);
+			Rigidbody truck = DriveWatchedBy(4);
+			at = truck.position;
 			Transform detached = Find<CameraDetached>();
 			Assert.True((detached.position - (at + new Vector3(-6f, 3f, 0f))).magnitude < 0.01f);
 			Assert.Equal(90f, detached.rotation.eulerAngles.y, 1);
@@ -79,14 +122,13 @@ namespace Game.Tests
 		public void FreeCameraOrbitsOnDragsAndBecomesTheTruckCamera()
 		{
 			World.Fresh();
+			SaveManager.SaveActiveCameras("5");
 			Truck(Vector3.zero, 0f, new Vector3(0f, 0f, 10f));
 			CameraScene.Build();
-			EngineLoop.Step();
-			CameraFree free = TruckCameras.Instance.transform.Find("CameraFree").GetComponent<CameraFree>();
-			free.gameObject.SetActive(true);
 			EngineLoop.Run(0.1f);
+			CameraFree free = Object.FindObjectOfType<CameraFree>();
 			Assert.True(free.zoom.GetComponent<Camera>().enabled);
-			Assert.False(Object.FindObjectOfType<CameraFollow>().GetComponent<Camera>().enabled);
+			Assert.Null(Object.FindObjectOfType<CameraFollow>());    // the chase camera is off
 			Assert.Same(free.zoom, CameraManager.CameraHolder.transform.parent);
 
 			GameObject touch = CameraTouchContainer.Instance.gameObject;
@@ -94,7 +136,7 @@ namespace Game.Tests
 			Assert.Equal(20f, free.horizRotation.localRotation.eulerAngles.y, 1);
 			Assert.Equal(10f, free.vertRotation.localRotation.eulerAngles.x, 1);
 
-			free.gameObject.SetActive(false);
+			TruckCameras.Instance.NextCamera();
 			Assert.False(touch.activeSelf);
 		}
 
@@ -102,9 +144,11 @@ namespace Game.Tests
 		public void StationaryCameraMutesTheListenerForTheFrameItJumps()
 		{
 			World.Fresh();
+			SaveManager.SaveActiveCameras("3");
 			CameraScene.Box("Ground", new Vector3(0f, -1f, 0f), new Vector3(1000f, 2f, 1000f), Ground, false);
 			Truck(new Vector3(0f, 0.5f, 0f), 0f, new Vector3(0f, 0f, 10f));
 			CameraScene.Build();
+			EngineLoop.Step();
 			Transform stationary = Find<CameraStationary>();
 			stationary.GetComponent<CameraStationary>().turnOffDistance = 15f;
 			AudioListener listener = CameraManager.CameraHolder.GetComponent<AudioListener>();

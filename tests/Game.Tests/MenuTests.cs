@@ -165,8 +165,10 @@ namespace Game.Tests
 				Assert.True(Vector3.Distance(home.transform.position, Vector3.zero) < 25f);
 			}
 			Assert.True(Vector3.Distance(start, home.transform.position) > 1f);
+			home.enabled = false;    // the drift stops; the look settles on the target
+			EngineLoop.Run(2f);
 			Vector3 toTarget = (MenuCameras.Instance.target.position - home.transform.position).normalized;
-			Assert.True(Vector3.Angle(home.transform.forward, toTarget) < 10f);
+			Assert.True(Vector3.Angle(home.transform.forward, toTarget) < 1f);
 		}
 
 		[Fact]
