@@ -82,9 +82,9 @@ public class UIButton : MonoBehaviour
 }
 
 /// <summary>
-/// The bar starts at its object's position and runs Length UI units along x. A press puts the value at UICamera.lastTouchPosition, a drag moves it by the drag
-/// distance; both run onChange when the value changes. Releasing raises onDragFinished. Setting
-/// value from code runs nothing.
+/// The bar starts at its object's position and runs Length UI units along x. A press puts the
+/// value at UICamera.lastTouchPosition, a drag moves it by the drag distance; both run onChange
+/// when the value changes. Releasing raises onDragFinished. Setting value from code runs nothing.
 /// </summary>
 public class UISlider : MonoBehaviour
 {

@@ -54,6 +54,15 @@ namespace Game.Tests
 			Tap(main.addRoom.addRoomButton);
 		}
 
+		/// <summary>Another player joins our room and spawns their instantiator, which becomes their proxy here.</summary>
+		static PhotonPlayer RemotePlayerWithTruck(string name)
+		{
+			PhotonPlayer remote = PhotonNetwork.RemoteJoinsRoom(name);
+			PhotonNetwork.RemoteInstantiates(remote, "MultiplayerInstantiator", Vector3.zero, Quaternion.identity);
+			EngineLoop.Run(0.1f);
+			return remote;
+		}
+
 		static List<MultiplayerRoomEntryObject> Rows(MultiplayerMain main)
 		{
 			return main.roomList.grid.GetComponentsInChildren<MultiplayerRoomEntryObject>().ToList();
@@ -142,9 +151,7 @@ namespace Game.Tests
 			Assert.IsType<byte[]>(PhotonNetwork.player.customProperties["tab"]);
 			Assert.Null(Object.FindObjectOfType<MultiplayerInstantiator>());
 
-			PhotonPlayer friend = PhotonNetwork.RemoteJoinsRoom("Friend");
-			PhotonNetwork.RemoteInstantiates(friend, "MultiplayerInstantiator", Vector3.zero, Quaternion.identity);
-			EngineLoop.Run(0.1f);
+			PhotonPlayer friend = RemotePlayerWithTruck("Friend");
 			TruckMainProxy proxy = Object.FindObjectsOfType<TruckMainProxy>().Single(p => !(p is TruckMainMaster));
 			Assert.Equal(friend.ID * 1000 + 1, proxy.GetComponent<PhotonView>().viewID);
 
@@ -181,8 +188,7 @@ namespace Game.Tests
 			Assert.True(Shown(main.joinRoom.connectedRoomDialog));
 			Assert.Equal("Bob", main.joinRoom.connectedRoomNickname.text);
 			Assert.Equal(2001, TruckMainMaster.Instance.GetComponent<PhotonView>().viewID);
-			PhotonNetwork.RemoteInstantiates(PhotonNetwork.RemoteJoinsRoom("Carol"), "MultiplayerInstantiator", Vector3.zero, Quaternion.identity);
-			EngineLoop.Run(0.1f);
+			RemotePlayerWithTruck("Carol");
 
 			Tap(main.joinRoom.leaveRoom);
 			Assert.True(Shown(main.joinRoom.leaveRoomDialog));
@@ -193,9 +199,7 @@ namespace Game.Tests
 			Assert.True(Shown(main.joinRoom.joinRoom));
 
 			Tap(main.joinRoom.hostButton);
-			PhotonPlayer friend = PhotonNetwork.RemoteJoinsRoom("Friend");
-			PhotonNetwork.RemoteInstantiates(friend, "MultiplayerInstantiator", Vector3.zero, Quaternion.identity);
-			EngineLoop.Run(0.1f);
+			PhotonPlayer friend = RemotePlayerWithTruck("Friend");
 			friend.SetCustomProperties(new Hashtable { { "tab", new byte[33] }, { "tas", new short[] { 0, 2, 3 } } });
 			EngineLoop.Run(0.1f);
 			TruckMainProxy proxy = Object.FindObjectsOfType<TruckMainProxy>().Single(p => p.GetComponent<PhotonView>().viewID == friend.ID * 1000 + 1);
