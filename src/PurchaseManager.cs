@@ -213,12 +213,13 @@ public class PurchaseManager : MonoBehaviour
                 if (lastUpgrade.tireWidth != null)
                     shoppingCart.RemoveItemFromCart(type, lastUpgrade.tireWidth.id);
                 break;
-            // Powertrain levels only drop the earlier cart entry when stepping down to a lower id.
-            // Stepping up leaves the lower level in the cart, so the levels between accumulate.
+            // Each level stepped up stays in the cart, as each is bought in turn. Stepping down to a
+            // lower id drops every level above it, so the cart holds the levels up to the new one.
             case CartPurchaseType.Brakes:
                 if (lastUpgrade.brakes != null && lastUpgrade.brakes.id > id)
                 {
-                    shoppingCart.RemoveItemFromCart(type, lastUpgrade.brakes.id);
+                    for (int level = lastUpgrade.brakes.id; level > id; level--)
+                        shoppingCart.RemoveItemFromCart(type, level);
                     // After a step down, or for id 0, the new level is recorded in lastUpgrade but
                     // not added to the cart.
                     newItemSpecial = true;
@@ -232,7 +233,8 @@ public class PurchaseManager : MonoBehaviour
                 if (lastUpgrade.traction != null && lastUpgrade.traction.id > id)
                 {
                     Debug.Log("lastId: " + lastUpgrade.traction.id + "    id: " + id);
-                    shoppingCart.RemoveItemFromCart(type, lastUpgrade.traction.id);
+                    for (int level = lastUpgrade.traction.id; level > id; level--)
+                        shoppingCart.RemoveItemFromCart(type, level);
                     newItemSpecial = true;
                 }
                 if (id < 1)
@@ -243,7 +245,8 @@ public class PurchaseManager : MonoBehaviour
             case CartPurchaseType.Power:
                 if (lastUpgrade.power != null && lastUpgrade.power.id > id)
                 {
-                    shoppingCart.RemoveItemFromCart(type, lastUpgrade.power.id);
+                    for (int level = lastUpgrade.power.id; level > id; level--)
+                        shoppingCart.RemoveItemFromCart(type, level);
                     newItemSpecial = true;
                 }
                 if (id < 1)

@@ -105,6 +105,19 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void PowertrainSteppedDownSeveralLevelsKeepsOnlyTheLevelsUpToTheNewOne()
+		{
+			TruckMainMaster truck = Garage();
+			PowertrainSelectorGUI gui = Object.FindObjectOfType<PowertrainSelectorGUI>();
+			int[] costs = MoneyManager.powertrainUpgradeCosts;
+			for (int i = 0; i < 4; i++) Click(gui.brakesUp);
+			truck.Brakes(-3, false);
+			Assert.Equal(costs[1], PurchaseManager.shoppingCart.powertrainCost);
+			Click(gui.brakesUp);
+			Assert.Equal(costs[1] + costs[2], PurchaseManager.shoppingCart.powertrainCost);
+		}
+
+		[Fact]
 		public void PaintReachesTheMaterialsAndLoadsBackOnTheNextRun()
 		{
 			TruckMainMaster truck = Garage();
