@@ -118,12 +118,12 @@ public class PowertrainSelectorGUI : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Also runs from OnEnable. Before Start has set truckMaster this would throw, unless no truck
-	/// slave exists yet.
+	/// Also runs from OnEnable, which comes before Start; until Start has set truckMaster and the
+	/// ticks it does nothing, and Start sets the labels itself.
 	/// </summary>
 	public void SetLabels()
 	{		
-		if(TruckMainSlave.Instance != null)
+		if(truckMaster != null && TruckMainSlave.Instance != null)
 		{
       powerLabel.text = string.Format("{0}/{1}", truckMaster.currentPowertrainOption.power, 30);
       tractionLabel.text = string.Format("{0}/{1}", truckMaster.currentPowertrainOption.traction, 30);

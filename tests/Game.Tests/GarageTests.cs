@@ -118,6 +118,17 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void PowertrainSelectorFirstEnabledWithTheTruckLoadedShowsItsLevels()
+		{
+			Garage();
+			List<string> log = CaptureLog();
+			PowertrainSelectorGUI gui = Object.Instantiate(Object.FindObjectOfType<PowertrainSelectorGUI>());
+			EngineLoop.Step();
+			Assert.Empty(log);
+			Assert.Equal("1/30", gui.brakesLabel.text);
+		}
+
+		[Fact]
 		public void PaintReachesTheMaterialsAndLoadsBackOnTheNextRun()
 		{
 			TruckMainMaster truck = Garage();
