@@ -105,9 +105,10 @@ public class StatisticsManager : MonoBehaviour {
 
 	public static void SetTruckStatistics(Statistics stats) {
 		truckStatistics = stats;
-		// Resets the save baseline to the loaded distance so loading a truck does not trigger an
-		// immediate save.
+		// Resets the save baselines to the loaded distance and play time, so loading a truck does
+		// not trigger an immediate save nor hold saves back until it passes the last truck's time.
 		previousTruckDistance = truckStatistics.distanceTraveled;
+		previousTimePlayed = truckStatistics.timePlayed;
 	}
 
 	public static Statistics GetOverallStatistics() {
