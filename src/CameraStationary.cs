@@ -43,6 +43,7 @@ public class CameraStationary : MonoBehaviour, ICamera
 		}
 		if (targetTransform != null)
 		{
+			SetCameraTarget(targetTransform);
 			RaycastHit hit;
 			Vector3 dirOffset = Quaternion.Euler(0, targetTransform.rotation.eulerAngles.y,0) * Vector3.forward * 4;
 			Ray ray = new Ray(targetTransform.position - dirOffset + Vector3.up * 10f, Vector3.down);
@@ -87,7 +88,7 @@ public class CameraStationary : MonoBehaviour, ICamera
 	
 	void FixedUpdate()
 	{
-		if (targetTransform == null)
+		if (targetTransform == null && TruckMainSlave.Instance != null)
 		{
 			SetCameraTarget(TruckMainSlave.Instance.transform);
 		}

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -157,6 +158,26 @@ namespace Game.Tests
 			Assert.False(listener.enabled);
 			EngineLoop.Step();
 			Assert.True(listener.enabled);
+		}
+
+		// With no truck yet the stationary camera waits for one; a target set in the inspector is
+		// still aimed at once the first 30 positions are recorded.
+		[Fact]
+		public void StationaryCameraWaitsForATruckAndAimsAtATargetSetInTheInspector()
+		{
+			World.Fresh();
+			List<string> errors = new List<string>();
+			Application.RegisterLogCallback((text, stack, type) => { if (stack.Contains("CameraStationary")) errors.Add(text); });
+			SaveManager.SaveActiveCameras("3");
+			CameraScene.Build();
+			EngineLoop.Run(0.2f);
+			CameraStationary stationary = Object.FindObjectOfType<CameraStationary>();
+			stationary.gameObject.SetActive(false);
+			stationary.targetTransform = Truck(new Vector3(0f, 0.5f, 10f), 90f, new Vector3(10f, 0f, 0f)).transform;
+			stationary.gameObject.SetActive(true);
+			EngineLoop.Run(1f);
+			Assert.Empty(errors);
+			Assert.True(stationary.transform.forward.x > 0.1f, "turned after the truck");
 		}
 
 		[Fact]
