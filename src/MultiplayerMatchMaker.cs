@@ -114,7 +114,7 @@ public class MultiplayerMatchmaker : Photon.PunBehaviour
         foreach (PhotonView view in photonViewsInGame)
         {
             // Removes every object owned by the departed player, including their truck proxy.
-            if (otherPlayer.ID == view.owner.ID)
+            if (view.owner != null && otherPlayer.ID == view.owner.ID)
             {
                 Destroy(view.gameObject);
             }

@@ -173,7 +173,7 @@ namespace Game.Tests
 
 		// Joining a friend's room shows the connected dialog and spawns the truck; Leave asks, and
 		// yes leaves the room and shows the join controls again. A proxy left from that room (its
-		// player is in no room of ours) doesn't stop a later remote player's look.
+		// player is in no room of ours) doesn't stop a later remote player's look or their leaving.
 		[Fact]
 		public void JoinFriendRoomThenLeaveAsksAndLeaves()
 		{
@@ -204,6 +204,9 @@ namespace Game.Tests
 			EngineLoop.Run(0.1f);
 			TruckMainProxy proxy = Object.FindObjectsOfType<TruckMainProxy>().Single(p => p.GetComponent<PhotonView>().viewID == friend.ID * 1000 + 1);
 			Assert.Equal(new[] { "P02_Bumper", "P03_Hood" }, proxy.bodyParts.GetComponent<CombineMeshes>().allBodyParts.Select(p => p.go.name));
+			PhotonNetwork.RemoteLeavesRoom(friend);
+			EngineLoop.Step();
+			Assert.True(proxy == null);
 			Assert.Empty(errors);
 		}
 
