@@ -19,6 +19,7 @@ public class Buoyancy : MonoBehaviour
 		for(var i = 0; i < floaters.Count;i++)
 		{
 			Rigidbody floater = floaters[i];
+			if (floaters.IndexOf(floater) < i) continue;
 			RaycastHit[] hits;
 			//Cast ray to floatect on the water to get its collison point and adjust the y position for buoyancy 
 			hits = Physics.RaycastAll(new Vector3(floater.transform.position.x,floater.transform.position.y + 1000,floater.transform.position.z),Vector3.down);
@@ -55,8 +56,8 @@ public class Buoyancy : MonoBehaviour
 	{
 		if (col.rigidbody != null)
 		{
-			// A body with several colliders is added once per collider, so it receives the force
-			// that many times.
+			// A body with several colliders is added once per collider; FixedUpdate pushes only its
+			// first entry, so it receives the force once.
 			floaters.Add(col.rigidbody);
 		}
 	}
@@ -65,7 +66,8 @@ public class Buoyancy : MonoBehaviour
 	{
 		if (col.rigidbody != null)
 		{
-			// List.Remove takes out one entry only, matching one collider leaving.
+			// List.Remove takes out one entry only, matching one collider leaving, so the body is
+			// pushed until its last collider leaves.
 			floaters.Remove(col.rigidbody);
 		}
 	}

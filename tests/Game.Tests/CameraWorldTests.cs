@@ -226,6 +226,7 @@ namespace Game.Tests
 			World.Fresh();
 			CameraScene.Build();
 			Rigidbody floater = Truck(new Vector3(0f, -0.5f, 80f), 0f, Vector3.zero);
+			floater.gameObject.AddComponent<SphereCollider>();    // a second collider: still pushed once
 			EngineLoop.Run(1f);
 			// density = 1000 * m / (2 * 1 * 4); force = (1 + 0.5) / density * m = 0.012 for m = 1
 			Assert.InRange(floater.velocity.y, 0.0115f, 0.0121f);
