@@ -26,7 +26,7 @@ public class Mud : MonoBehaviour
                 // Lerp moves a tenth of the velocity per second, e.g. 10 m/s in x shifts offsetX
                 // by about 1 per second.
                 offsetX = Mathf.Lerp(offsetX, offsetX + direction.x, Time.deltaTime * .1f);
-                offsetY = Mathf.Lerp(offsetY, offsetY + direction.y, Time.deltaTime * .1f);
+                offsetY = Mathf.Lerp(offsetY, offsetY + direction.z, Time.deltaTime * .1f);
                 // This changes the shared material, so every renderer using it scrolls.
                 material.mainTextureOffset = new Vector2(offsetX, offsetY);
             }

@@ -193,6 +193,11 @@ namespace Game.Tests
 			float left = mud.mainTextureOffset.x;
 			EngineLoop.Run(0.5f);
 			Assert.Equal(left, mud.mainTextureOffset.x);
+
+			Truck(new Vector3(0f, 0.5f, 32f), 0f, new Vector3(0f, 0f, 10f));
+			EngineLoop.Run(0.5f);
+			Assert.InRange(mud.mainTextureOffset.y, 0.3f, 0.5f);
+			Assert.Equal(left, mud.mainTextureOffset.x);
 		}
 
 		[Fact]
