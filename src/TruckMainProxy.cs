@@ -742,11 +742,14 @@ public class TruckMainProxy : MonoBehaviour
     {
         foreach (var wheel in wheels)
         {
-            if (wheel.tireBone != null && wheel.wheelBone != null)
+            if (wheel.wheelBone != null)
             {
                 // The bone X scale is width / tireWdithMultiplier, so the default of 7 makes a 7
                 // inch width give scale 1.
                 wheel.wheelBone.transform.localScale = new Vector3(wheelOptions.widths[tireWidthIndex] / tireWdithMultiplier, wheel.wheelBone.transform.localScale.y, wheel.wheelBone.transform.localScale.z);
+            }
+            if (wheel.tireBone != null)
+            {
                 wheel.tireBone.transform.localScale = new Vector3(wheelOptions.widths[tireWidthIndex] / tireWdithMultiplier, wheel.tireBone.transform.localScale.y, wheel.tireBone.transform.localScale.z);
 
             }

@@ -249,6 +249,7 @@ namespace Game.Tests
 			truck.SetWheelOption(new CurrentWheelOption { widthIndex = 2, heightIndex = 2, wheelSizeIndex = 1 });
 			Assert.Equal(14f * Inch, truck.wheels[0].wheel.width, 5);
 			Assert.Equal(16f / 12f, truck.wheels[0].wheelBone.localScale.y, 5);
+			Assert.Equal(2f, truck.wheels[0].wheelBone.localScale.x, 5);
 		}
 
 		[Fact]
