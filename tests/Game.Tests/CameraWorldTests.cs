@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -159,6 +160,26 @@ namespace Game.Tests
 			Assert.True(listener.enabled);
 		}
 
+		// With no truck yet the stationary camera waits for one; a target set in the inspector is
+		// still aimed at once the first 30 positions are recorded.
+		[Fact]
+		public void StationaryCameraWaitsForATruckAndAimsAtATargetSetInTheInspector()
+		{
+			World.Fresh();
+			List<string> errors = new List<string>();
+			Application.RegisterLogCallback((text, stack, type) => { if (stack.Contains("CameraStationary")) errors.Add(text); });
+			SaveManager.SaveActiveCameras("3");
+			CameraScene.Build();
+			EngineLoop.Run(0.2f);
+			CameraStationary stationary = Object.FindObjectOfType<CameraStationary>();
+			stationary.gameObject.SetActive(false);
+			stationary.targetTransform = Truck(new Vector3(0f, 0.5f, 10f), 90f, new Vector3(10f, 0f, 0f)).transform;
+			stationary.gameObject.SetActive(true);
+			EngineLoop.Run(1f);
+			Assert.Empty(errors);
+			Assert.True(stationary.transform.forward.x > 0.1f, "turned after the truck");
+		}
+
 		[Fact]
 		public void MudScrollsWithTheBodyInsideIt()
 		{
@@ -171,6 +192,11 @@ namespace Game.Tests
 			EngineLoop.Run(1f);
 			float left = mud.mainTextureOffset.x;
 			EngineLoop.Run(0.5f);
+			Assert.Equal(left, mud.mainTextureOffset.x);
+
+			Truck(new Vector3(0f, 0.5f, 32f), 0f, new Vector3(0f, 0f, 10f));
+			EngineLoop.Run(0.5f);
+			Assert.InRange(mud.mainTextureOffset.y, 0.3f, 0.5f);
 			Assert.Equal(left, mud.mainTextureOffset.x);
 		}
 
@@ -205,6 +231,7 @@ namespace Game.Tests
 			World.Fresh();
 			CameraScene.Build();
 			Rigidbody floater = Truck(new Vector3(0f, -0.5f, 80f), 0f, Vector3.zero);
+			floater.gameObject.AddComponent<SphereCollider>();    // a second collider: still pushed once
 			EngineLoop.Run(1f);
 			// density = 1000 * m / (2 * 1 * 4); force = (1 + 0.5) / density * m = 0.012 for m = 1
 			Assert.InRange(floater.velocity.y, 0.0115f, 0.0121f);
