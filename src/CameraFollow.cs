@@ -29,6 +29,8 @@ public class CameraFollow : MonoBehaviour, ICamera
 	
 	void Start()
 	{
+		if (targetTransform != null)
+			SetCameraTarget(targetTransform);
 	}
 	
 	public void SetCameraTarget(Transform trans)

@@ -40,6 +40,8 @@ public class CameraSpeedCam : MonoBehaviour, ICamera
 			if(TruckMainSlave.Instance != null)
 				SetCameraTarget(TruckMainSlave.Instance.transform);
 		}
+		else
+			SetCameraTarget(targetTransform);
 		
 	}
 	

@@ -180,6 +180,26 @@ namespace Game.Tests
 			Assert.True(stationary.transform.forward.x > 0.1f, "turned after the truck");
 		}
 
+		// The chase and speed cameras follow a target set in the inspector from the first step.
+		[Fact]
+		public void ChaseAndSpeedCamerasFollowATargetSetInTheInspector()
+		{
+			foreach (string kind in new[] { "0", "2" })
+			{
+				World.Fresh();
+				SaveManager.SaveActiveCameras(kind);
+				Rigidbody truck = Truck(Vector3.zero, 0f, new Vector3(0f, 0f, 10f));
+				CameraScene.Build();
+				TruckCameras.Instance.GetComponentsInChildren<CameraFollow>(true)[0].targetTransform = truck.transform;
+				TruckCameras.Instance.GetComponentsInChildren<CameraSpeedCam>(true)[0].targetTransform = truck.transform;
+				List<string> errors = new List<string>();
+				Application.RegisterLogCallback((text, stack, type) => { if (stack.Contains("Camera")) errors.Add(text); });
+				EngineLoop.Run(1f);
+				Assert.Empty(errors);
+				Assert.True(CameraManager.CameraHolder.transform.position.z < truck.position.z - 2f, "behind the truck");
+			}
+		}
+
 		[Fact]
 		public void MudScrollsWithTheBodyInsideIt()
 		{
