@@ -173,8 +173,9 @@ public class UpdateManager : MonoBehaviour {
 
 		if(!string.IsNullOrEmpty(toRead)) {
 			try {
-				// A successful parse replaces the whole patch, so fields missing from the JSON
-				// become null or zero rather than keeping inspector values.
+				// A successful parse replaces the whole patch: missing level values leave an empty
+				// array, so the getters fall back to the inspector's; other missing fields become
+				// null or zero rather than keeping inspector values.
 				rlPatch = JsonConvert.DeserializeObject<RealtimePatch>(toRead);
 				Debug.Log("Set realtimepatch: " + rlPatch.levelCosts[1]);
 
@@ -228,6 +229,6 @@ public class RealtimePatch {
 	public int sponserClickValues { get; set; }
 	public int[] levelCosts { get; set; }
 	public PowertrainUpgradePricing powertrainPricings { get; set; }
-	public LevelObjectiveValues[] levelValues;
+	public LevelObjectiveValues[] levelValues = new LevelObjectiveValues[0];
 	public bool isStoreLive;
 }

@@ -17,6 +17,18 @@ namespace Game.Tests
 			return MenuCameras.Instance;
 		}
 
+		/// <summary>The menus with the patch read from a file holding reply (no file when null).</summary>
+		static UpdateManager MenuWithPatch(string reply)
+		{
+			MenuScene.Build();
+			string patch = Path.Combine(Path.GetTempPath(), System.Guid.NewGuid().ToString("N") + "-patch.txt");
+			if (reply != null)
+				File.WriteAllText(patch, reply);
+			UpdateManager.Instance.mainUpdateURL = "file://" + patch;
+			EngineLoop.Step();
+			return UpdateManager.Instance;
+		}
+
 		[Fact]
 		public void SplashPlaysItsSoundThenFadesOnceAndLoadsMainScene()
 		{
@@ -228,18 +240,22 @@ namespace Game.Tests
 		{
 			World.Fresh();
 			MoneyManager.powertrainUpgradeCosts = new int[30];    // as a new run of the game starts
-			MenuScene.Build();
-			string patch = Path.Combine(Path.GetTempPath(), System.Guid.NewGuid().ToString("N") + "-patch.txt");
-			if (reply != null)
-				File.WriteAllText(patch, reply);
-			UpdateManager.Instance.mainUpdateURL = "file://" + patch;
-			EngineLoop.Step();
+			MenuWithPatch(reply);
 
 			Assert.Equal(4000, UpdateManager.Instance.GetLevelCost(1));
 			Assert.Equal(200, MoneyManager.powertrainUpgradeCosts[0]);
 			Assert.Equal(340, MoneyManager.powertrainUpgradeCosts[3]);
 			Assert.Equal("Welcome to the garage.", Find("News/Grid/NewsButton0/Content").GetComponent<UILabel>().text);
 			Assert.False(Find("News/Grid/NewsButton1").activeSelf);
+		}
+
+		[Fact]
+		public void PatchWithoutLevelValuesLeavesThemToTheInspector()
+		{
+			World.Fresh();
+			UpdateManager update = MenuWithPatch("{\"newsContent\": [], \"levelCosts\": [0, 7000], \"powertrainPricings\": {\"steps\": 1}}");
+			Assert.Equal(7000, update.GetLevelCost(1));
+			Assert.Equal(125, update.GetSecretMoneyValue(3));
 		}
 
 		[Fact]
