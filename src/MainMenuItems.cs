@@ -25,13 +25,16 @@ public class MainMenuItems : MonoBehaviour
     void Start()
     {
         instance = this;
-        // The colors list stays in step with items; an item without ColorMainMenuParts adds a null
-        // entry, which would make ColorChanged throw.
+        // Only the items that have ColorMainMenuParts join the colors list, so ColorChanged
+        // recolours those and passes over the rest.
         foreach (MainMenuItem mmi in items)
         {
             mmi.items = this;
             ColorMainMenuParts comp = mmi.GetComponent<ColorMainMenuParts>();
-            colors.Add(comp);
+            if (comp != null)
+            {
+                colors.Add(comp);
+            }
         }
         StartCoroutine(TurnOnDefaultItemWhenStarted());
     }

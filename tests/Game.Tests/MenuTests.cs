@@ -85,6 +85,7 @@ namespace Game.Tests
 		{
 			World.Fresh();
 			MenuScene.Build();
+			MainMenuItems.Instance.items.Add(new GameObject("Extra").AddComponent<MainMenuItem>());    // an item without coloured parts
 			EngineLoop.Step();
 			MainMenuItems.Instance.ColorChanged(new Color(0.2f, 0.4f, 0.8f, 0.5f));
 
