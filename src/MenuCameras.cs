@@ -88,9 +88,12 @@ public class MenuCameras : MonoBehaviour {
 
 	private IEnumerator MoveCamera (MenuCameraTool.MenuView view) {
 		yield return 0;
-		// The loop ends only when the target is within 0.05 of its goal; rotation and zoom can
-		// still be short of theirs at that moment.
-		while (Vector3.Distance(target.localPosition, view.TargetPosition) > 0.05f) {
+		// The loop ends only when the target, both rotations and the zoom are each within 0.05
+		// of their goals, so a view at the same target still turns and zooms.
+		while (Vector3.Distance(target.localPosition, view.TargetPosition) > 0.05f
+			|| Quaternion.Angle(horizRotation.localRotation, Quaternion.Euler(view.HorizontalRotation)) > 0.05f
+			|| Quaternion.Angle(vertRotation.localRotation, Quaternion.Euler(view.VerticalRotation)) > 0.05f
+			|| Vector3.Distance(zoom.localPosition, new Vector3(0f, 0f, view.Zoom)) > 0.05f) {
 			yield return 0;
 			// A lerp factor of deltaTime times damping closes a fixed fraction of the gap each
 			// frame, for example 0.016 * 5 = 8%, so the motion eases out.

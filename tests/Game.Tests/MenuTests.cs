@@ -165,6 +165,18 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AViewAtTheTargetAlreadyReachedStillTurnsAndZooms()
+		{
+			MenuCameras cameras = MenuWithViews();
+			cameras.target.localPosition = new Vector3(0.9f, 0.5f, 1.5f);    // where the Tires view looks
+			UICamera.Notify(Find("MainMenu/Tires"), "OnPress", true);
+			EngineLoop.Run(3f);
+			Assert.True(Quaternion.Angle(Quaternion.Euler(0f, 70f, 0f), cameras.horizRotation.localRotation) < 1f);
+			Assert.True(Quaternion.Angle(Quaternion.Euler(4f, 0f, 0f), cameras.vertRotation.localRotation) < 1f);
+			Assert.Equal(-5f, cameras.zoom.localPosition.z, 1);
+		}
+
+		[Fact]
 		public void HomeCameraDriftsInsideItsBandLookingAtTheTarget()
 		{
 			World.Fresh();
