@@ -154,6 +154,7 @@ public class InAppPurchaseGUI : MonoBehaviour
 	{
 		IapPanel.SetActive(true);
 		pleaseWaitMessage.SetActive(false);
+		errorMessage.SetActive(false);
 		
 		foreach (IAPButton IB in socialButtons)
 		{
