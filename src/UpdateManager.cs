@@ -115,8 +115,7 @@ public class UpdateManager : MonoBehaviour {
 	}
 
 	public bool GetIsStoreLive() {
-		// Reads the field directly rather than Instance, so it needs Start to have run first.
-		return instance.rlPatch.isStoreLive;
+		return Instance.rlPatch.isStoreLive;
 	}
 
     void Start() {
@@ -177,7 +176,7 @@ public class UpdateManager : MonoBehaviour {
 				// array, so the getters fall back to the inspector's; other missing fields become
 				// null or zero rather than keeping inspector values.
 				rlPatch = JsonConvert.DeserializeObject<RealtimePatch>(toRead);
-				Debug.Log("Set realtimepatch: " + rlPatch.levelCosts[1]);
+				Debug.Log("Set realtimepatch: " + rlPatch.levelCosts.Length + " level costs");
 
 			} catch (Exception ex) {
 				Debug.Log("Could't deserialize update JSON");
@@ -193,7 +192,7 @@ public class UpdateManager : MonoBehaviour {
 	private void SaveFile(string text) {
 		Debug.Log (text);
 		UTF8Encoding encoding = new UTF8Encoding(true);
-		using (BinaryWriter writer = new BinaryWriter(File.OpenWrite("Update.txt"), encoding)) {
+		using (BinaryWriter writer = new BinaryWriter(File.Create("Update.txt"), encoding)) {
 			writer.Write(text);
 			writer.Close();
 		}
