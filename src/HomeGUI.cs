@@ -58,6 +58,7 @@ public class HomeGUI : MonoBehaviour
         {
             if (type == FetchType.Image)
             {
+                request.Dispose();
                 yield break;
             }
             else if (type == FetchType.Text)
@@ -65,6 +66,7 @@ public class HomeGUI : MonoBehaviour
                  Load(request.text);
             }
         }
+        request.Dispose();
     }
 	
 	public enum FetchType

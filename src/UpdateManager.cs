@@ -160,6 +160,7 @@ public class UpdateManager : MonoBehaviour {
             	returnedText = www.text.Substring(start).Trim();
 			}
 		}
+		www.Dispose();
 
         // On a failed fetch or a reply without JSON, ParseJson runs with empty text and only
         // recomputes prices.

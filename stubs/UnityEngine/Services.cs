@@ -246,6 +246,7 @@ namespace UnityEngine
 			}
 		}
 		public string text { get { return download.IsCompleted && !download.IsFaulted && !download.IsCanceled ? System.Text.Encoding.UTF8.GetString(download.Result) : ""; } }
+		public void Dispose() { }
 	}
 
 	public static class GUILayout
