@@ -115,8 +115,7 @@ public class UpdateManager : MonoBehaviour {
 	}
 
 	public bool GetIsStoreLive() {
-		// Reads the field directly rather than Instance, so it needs Start to have run first.
-		return instance.rlPatch.isStoreLive;
+		return Instance.rlPatch.isStoreLive;
 	}
 
     void Start() {
@@ -161,6 +160,7 @@ public class UpdateManager : MonoBehaviour {
             	returnedText = www.text.Substring(start).Trim();
 			}
 		}
+		www.Dispose();
 
         // On a failed fetch or a reply without JSON, ParseJson runs with empty text and only
         // recomputes prices.
@@ -173,10 +173,11 @@ public class UpdateManager : MonoBehaviour {
 
 		if(!string.IsNullOrEmpty(toRead)) {
 			try {
-				// A successful parse replaces the whole patch, so fields missing from the JSON
-				// become null or zero rather than keeping inspector values.
+				// A successful parse replaces the whole patch: missing level values leave an empty
+				// array, so the getters fall back to the inspector's; other missing fields become
+				// null or zero rather than keeping inspector values.
 				rlPatch = JsonConvert.DeserializeObject<RealtimePatch>(toRead);
-				Debug.Log("Set realtimepatch: " + rlPatch.levelCosts[1]);
+				Debug.Log("Set realtimepatch: " + rlPatch.levelCosts.Length + " level costs");
 
 			} catch (Exception ex) {
 				Debug.Log("Could't deserialize update JSON");
@@ -192,7 +193,7 @@ public class UpdateManager : MonoBehaviour {
 	private void SaveFile(string text) {
 		Debug.Log (text);
 		UTF8Encoding encoding = new UTF8Encoding(true);
-		using (BinaryWriter writer = new BinaryWriter(File.OpenWrite("Update.txt"), encoding)) {
+		using (BinaryWriter writer = new BinaryWriter(File.Create("Update.txt"), encoding)) {
 			writer.Write(text);
 			writer.Close();
 		}
@@ -228,6 +229,6 @@ public class RealtimePatch {
 	public int sponserClickValues { get; set; }
 	public int[] levelCosts { get; set; }
 	public PowertrainUpgradePricing powertrainPricings { get; set; }
-	public LevelObjectiveValues[] levelValues;
+	public LevelObjectiveValues[] levelValues = new LevelObjectiveValues[0];
 	public bool isStoreLive;
 }

@@ -17,6 +17,18 @@ namespace Game.Tests
 			return MenuCameras.Instance;
 		}
 
+		/// <summary>The menus with the patch read from a file holding reply (no file when null).</summary>
+		static UpdateManager MenuWithPatch(string reply)
+		{
+			MenuScene.Build();
+			string patch = Path.Combine(Path.GetTempPath(), System.Guid.NewGuid().ToString("N") + "-patch.txt");
+			if (reply != null)
+				File.WriteAllText(patch, reply);
+			UpdateManager.Instance.mainUpdateURL = "file://" + patch;
+			EngineLoop.Step();
+			return UpdateManager.Instance;
+		}
+
 		[Fact]
 		public void SplashPlaysItsSoundThenFadesOnceAndLoadsMainScene()
 		{
@@ -73,6 +85,7 @@ namespace Game.Tests
 		{
 			World.Fresh();
 			MenuScene.Build();
+			MainMenuItems.Instance.items.Add(new GameObject("Extra").AddComponent<MainMenuItem>());    // an item without coloured parts
 			EngineLoop.Step();
 			MainMenuItems.Instance.ColorChanged(new Color(0.2f, 0.4f, 0.8f, 0.5f));
 
@@ -152,6 +165,18 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AViewAtTheTargetAlreadyReachedStillTurnsAndZooms()
+		{
+			MenuCameras cameras = MenuWithViews();
+			cameras.target.localPosition = new Vector3(0.9f, 0.5f, 1.5f);    // where the Tires view looks
+			UICamera.Notify(Find("MainMenu/Tires"), "OnPress", true);
+			EngineLoop.Run(3f);
+			Assert.True(Quaternion.Angle(Quaternion.Euler(0f, 70f, 0f), cameras.horizRotation.localRotation) < 1f);
+			Assert.True(Quaternion.Angle(Quaternion.Euler(4f, 0f, 0f), cameras.vertRotation.localRotation) < 1f);
+			Assert.Equal(-5f, cameras.zoom.localPosition.z, 1);
+		}
+
+		[Fact]
 		public void HomeCameraDriftsInsideItsBandLookingAtTheTarget()
 		{
 			World.Fresh();
@@ -228,18 +253,22 @@ namespace Game.Tests
 		{
 			World.Fresh();
 			MoneyManager.powertrainUpgradeCosts = new int[30];    // as a new run of the game starts
-			MenuScene.Build();
-			string patch = Path.Combine(Path.GetTempPath(), System.Guid.NewGuid().ToString("N") + "-patch.txt");
-			if (reply != null)
-				File.WriteAllText(patch, reply);
-			UpdateManager.Instance.mainUpdateURL = "file://" + patch;
-			EngineLoop.Step();
+			MenuWithPatch(reply);
 
 			Assert.Equal(4000, UpdateManager.Instance.GetLevelCost(1));
 			Assert.Equal(200, MoneyManager.powertrainUpgradeCosts[0]);
 			Assert.Equal(340, MoneyManager.powertrainUpgradeCosts[3]);
 			Assert.Equal("Welcome to the garage.", Find("News/Grid/NewsButton0/Content").GetComponent<UILabel>().text);
 			Assert.False(Find("News/Grid/NewsButton1").activeSelf);
+		}
+
+		[Fact]
+		public void PatchWithoutLevelValuesLeavesThemToTheInspector()
+		{
+			World.Fresh();
+			UpdateManager update = MenuWithPatch("{\"newsContent\": [], \"levelCosts\": [0, 7000], \"powertrainPricings\": {\"steps\": 1}}");
+			Assert.Equal(7000, update.GetLevelCost(1));
+			Assert.Equal(125, update.GetSecretMoneyValue(3));
 		}
 
 		[Fact]
